@@ -176,7 +176,7 @@ public class MainPlayerManager
         {
             AddDoublePet((ushort)Global.DataMgr.UserData._InUsePetID);
         }
-        CurHero.EmitterSwitch();
+        CurHero.EmitterSwitch(true);
         CurHero.Movable = true;
         IsSlowDownEnable = true;
         if (Global.DataMgr.UserData.CurNewbieGuideID < 7)
@@ -310,7 +310,7 @@ public class MainPlayerManager
     public void ADDHeroDeadEffect()
     {
         m_MainPlayer.Visible = false;
-        Global.GUIMgr.UpdateFightFormSkillShow();
+        Global.GUIMgr.UpdateFightFormSkillShow(false, Vector3.zero);
         Global.LayerMgr.KillAllBullet2Money();
         Global.EffectMgr.AddEffect(3157, m_MainPlayer.ScreenPos);
         Global.CurState = GameState.GameSlowDown;

@@ -1,0 +1,25 @@
+// Stand-in for NGUI: UIProgressBar, a 0..1 value that runs onChange (with current set) when it changes.
+using System.Collections.Generic;
+
+public class UIProgressBar : UIWidgetContainer
+{
+    public static UIProgressBar current;
+    public List<EventDelegate> onChange = new List<EventDelegate>();
+    private float m_Value = 1f;
+
+    public float value
+    {
+        get { return m_Value; }
+        set
+        {
+            float v = value < 0f ? 0f : (value > 1f ? 1f : value);
+            if (v == m_Value)
+                return;
+            m_Value = v;
+            UIProgressBar before = current;
+            current = this;
+            EventDelegate.Execute(onChange);
+            current = before;
+        }
+    }
+}

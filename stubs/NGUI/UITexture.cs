@@ -1,0 +1,7 @@
+// Stand-in for NGUI: UITexture, a widget showing one texture.
+using UnityEngine;
+
+public class UITexture : UIBasicSprite
+{
+    public Texture mainTexture { get; set; }
+}

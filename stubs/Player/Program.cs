@@ -1,0 +1,15 @@
+// Stand-in for the Unity player: boots the game and reads commands from standard input, one a line.
+using System;
+
+public static class Program
+{
+    public static int Main()
+    {
+        GameHost.Boot();
+        string line;
+        while ((line = Console.ReadLine()) != null && GameHost.Execute(line, Console.Out))
+        {
+        }
+        return 0;
+    }
+}

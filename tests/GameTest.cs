@@ -1,0 +1,46 @@
+// The tests boot the game through the Player's own boot code (GameHost), one fresh PlayerPrefs folder a test.
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class GameTest
+{
+    protected GameTest()
+    {
+        EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        Billing.BillingSdk.PaidForTests = false;
+    }
+
+    protected static RUserData User
+    {
+        get { return Global.DataMgr.UserData; }
+    }
+
+    protected static void Boot()
+    {
+        GameHost.Boot();
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    /// <summary>
+    /// 点击当前打开界面中的按钮，并确认没有异常
+    /// </summary>
+    protected static void Click(string buttonName)
+    {
+        Assert.True(GameHost.Click(buttonName), "no active button " + buttonName);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    protected static bool IsOpen(string formName)
+    {
+        return Global.GUIMgr.IsFormVisible(formName);
+    }
+
+    protected static T Form<T>(string formName) where T : Component
+    {
+        return Global.GUIMgr.UIFormList[formName].DisplayObject.GetComponent<T>();
+    }
+}
