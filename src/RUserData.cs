@@ -85,6 +85,8 @@ public class RUserData
             {
                 SceneLevel level = new SceneLevel(i, mode);
                 level.GetData();
+                //SceneLevel不保存最高分
+                level._MaxScore = PlayerPrefs.GetInt(string.Format("SceneLv{0}{1}.MaxScore", mode, i));
                 m_SceneLevelLists[mode].Add(level);
             }
         }
@@ -307,12 +309,12 @@ public class RUserData
 
     #region 道具
     /// <summary>
-    /// 道具界面购买第index个道具
+    /// 道具界面购买第index个道具(已拥有的不再购买)
     /// </summary>
     public void OnPurchaseItem(int index)
     {
         RItemData item = (RItemData)Global.DataMgr.GetItemDataByBelongType(1)[index - 1];
-        if (DealMoney(0, item._GoldCost))
+        if (!_OwnItemIDList.Contains(item._ID) && DealMoney(0, item._GoldCost))
         {
             _OwnItemIDList.Add(item._ID);
             SaveData();
@@ -365,7 +367,16 @@ public class RUserData
     public int CurScore
     {
         get { return m_CurScore; }
-        set { m_CurScore = value; Global.GUIMgr.UpdateFightFormTopShow(); }
+        set
+        {
+            m_CurScore = value;
+            // 挑战模式：分数超过最高纪录即为新纪录（结算界面打开时显示）
+            if (Global.CharacterMgr.CurMode == 2 && value * ScoreAddition > m_MaxScore)
+            {
+                IsNewRecord = true;
+            }
+            Global.GUIMgr.UpdateFightFormTopShow();
+        }
     }
 
     public int CurFightGold
@@ -418,6 +429,7 @@ public class RUserData
                 OpenNextSceneLevel(hard, index);
             }
             level.SaveData();
+            PlayerPrefs.SetInt(string.Format("SceneLv{0}{1}.MaxScore", hard, index), level._MaxScore);
         }
         Gold += FinalGold;
     }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine: assets (TextAsset, Material, Texture, Sprite, AssetBundle), Resources.Load and WWW over local files.
+// Stand-in for Unity's engine: assets (TextAsset, Material, Texture, Sprite, AudioClip, AssetBundle), Resources.Load and WWW over local files.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -22,6 +22,11 @@ namespace UnityEngine
     public class Sprite : Object
     {
         public Rect rect { get; set; }
+    }
+
+    /// <summary>声音片段: 没有声音文件, Resources.Load 载入为 null</summary>
+    public class AudioClip : Object
+    {
     }
 
     public class AssetBundle : Object

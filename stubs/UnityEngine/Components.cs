@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine: built-in components (colliders, renderers, particles, animator, camera); they hold state, nothing is drawn.
+// Stand-in for Unity's engine: built-in components (colliders, renderers, particles, animator, camera, audio source); they hold state, nothing is drawn or played.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -62,6 +62,20 @@ namespace UnityEngine
 
         public void Play() { isPlaying = true; }
         public void Clear() { }
+    }
+
+    /// <summary>声源: 记录所放的片段、音量、循环、静音与是否在放; 没有声音数据, PlayOneShot 即刻放完</summary>
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip { get; set; }
+        public float volume { get; set; } = 1;
+        public bool loop { get; set; }
+        public bool mute { get; set; }
+        public bool isPlaying { get; private set; }
+
+        public void Play() { isPlaying = true; }
+        public void Stop() { isPlaying = false; }
+        public void PlayOneShot(AudioClip clip, float volumeScale) { }
     }
 
     public struct AnimationInfo

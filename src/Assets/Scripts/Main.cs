@@ -69,6 +69,7 @@ public class Main : MonoBehaviour
         Global.EffectMgr.Update();
         Global.CharacterMgr.Update();
         Global.CameraEffectMgr.Update();
+        Global.AudioMgr.Update();
     }
 
     /// <summary>

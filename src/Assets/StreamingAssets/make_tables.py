@@ -130,7 +130,8 @@ T['Drop'] += [(1, 1, 50, (0, 0, 2)), (2, 1, 10, (0, 1, 0)), (3, 1, 5, (1, 0, 0))
 # ---- Monster: (ID, PicID, AnimCount, TargetPlayer, HP, MoveSpeedX, MoveSpeedY, AcceX, AcceY, TurnBackX, TurnBackY,
 #      LTPosX, LTPosY, RDPosX, RDPosY, DropGroupID, StayTime, GroupIDs[E], SS, S, A, B, MovePathIDs[P]); ids > 9000 are bosses
 T['Monster'] += [
-    (1001, 1001, 1, False, 30, 0, -80, 0, 0, False, False, -240, 400, 240, -400, 1, 300, (1, 0, 0), 0, 0, 0, 0, (0,) * P),
+    # 1001 flies back up after its stay: a monster touching the hero takes all its HP (Hero.GetCutHpPercent)
+    (1001, 1001, 1, False, 30, 0, 80, 0, 0, False, False, -240, 400, 240, -400, 1, 300, (1, 0, 0), 0, 0, 0, 0, (0,) * P),
     (1002, 1002, 1, False, 60, 0, 0, 0, 0, False, False, -240, 400, 240, -400, 3, 100, (1, 0, 0), 0, 0, 0, 0,
      (1, 2, 3, 0, 0)),
 ]

@@ -14,9 +14,6 @@ public class CharacterManager
     private float m_CurSpeed;
     private bool m_IsWaitClear;
     private bool m_IsRunning;
-    private int m_ShowScore;
-    private int m_ShowGold;
-    private Boss m_Boss;
     private List<GameObject> m_EmitterList = new List<GameObject>();
 
     /// <summary> 0 普通 1 困难 2 挑战 </summary>
@@ -40,8 +37,6 @@ public class CharacterManager
         RUserData user = Global.DataMgr.UserData;
         LoopRound = (ushort)(CurMode == 2 ? 1 : (CurMode == 0 ? user.CurSceneLevelID : user.CurHardSceneLevelID));
         StartRound();
-        m_ShowScore = -1;
-        m_ShowGold = -1;
         m_IsRunning = true;
     }
 
@@ -68,7 +63,6 @@ public class CharacterManager
         {
             return;
         }
-        UpdateFightShow();
         GameState state = Global.CurState;
         Hero hero = Global.MainPlayerMgr.CurHero;
         if ((state != GameState.Gaming && state != GameState.GameSlowDown) || IsPlotLock || hero == null || !hero.Movable)
@@ -98,30 +92,6 @@ public class CharacterManager
         {
             OnRoundOver();
         }
-    }
-
-    private void UpdateFightShow()
-    {
-        RUserData user = Global.DataMgr.UserData;
-        if (user.CurScore != m_ShowScore || user.CurFightGold != m_ShowGold)
-        {
-            m_ShowScore = user.CurScore;
-            m_ShowGold = user.CurFightGold;
-            Global.GUIMgr.UpdateFightFormTopShow();
-        }
-        if (m_Boss == null || !m_Boss.IsLive)
-        {
-            m_Boss = null;
-            foreach (ILivable obj in Global.LayerMgr.GetLayer(LayerType.NPC_LAYER).ObjectList)
-            {
-                Boss boss = obj as Boss;
-                if (boss != null && boss.IsLive)
-                {
-                    m_Boss = boss;
-                }
-            }
-        }
-        Global.GUIMgr.UpdateFightFormBossHP(m_Boss == null ? 0 : m_Boss.HPpercent);
     }
 
     /// <summary>
@@ -216,7 +186,6 @@ public class CharacterManager
         Global.LayerMgr.GetLayer(LayerType.NPC_LAYER).RemoveAll();
         Global.GUIMgr.UpdateFightFormBossHP(0);
         Global.AchieveMgr.SaveAll();
-        m_Boss = null;
         m_IsRunning = false;
         IsPlotLock = false;
     }
