@@ -3,10 +3,8 @@
 /// </summary>
 public class RSettingData
 {
-    public int IsOpenBGM = 1;
-    public float Volume = 1.0f;
-    public int IsPlotClose = 0;
-    public string Version = "Ver1.0.0";
-
-    public RSettingData() { }
+    public int IsOpenBGM;
+    public float Volume;
+    public int IsPlotClose;
+    public string Version;
 }

@@ -57,7 +57,6 @@ public class RUserData
         CurHardSceneLevelID = PlayerPrefs.GetInt("User.CurHardSceneLevelID", 2001);
         m_NewbieGuideID = PlayerPrefs.GetInt("User.NewbieGuideID");
         m_IsGetNewGuyReward = PlayerPrefs.GetInt("User.NewGuyReward") == 1;
-        IsGetTodayReward = m_RewardDay == Today();
         foreach (string id in PlayerPrefs.GetString("User.OwnItems", "").Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
         {
             _OwnItemIDList.Add(ushort.Parse(id));
@@ -543,14 +542,12 @@ public class RUserData
         {
             return;
         }
-        IsGetTodayReward = false;
         m_DailyIndex = m_RewardDay == today - 1 ? Mathf.Min(m_RewardIndex + 1, 6) : 0;
         Global.GUIMgr.UpdateDailyRewardForm(m_DailyIndex);
     }
 
     public void UpdateGetReward(bool isGet)
     {
-        IsGetTodayReward = isGet;
         if (isGet)
         {
             m_RewardDay = Today();

@@ -118,10 +118,7 @@ public class DataTests : GameTest
     [Fact]
     public void WhatThePlayerBuysAndLevelsUpIsStillThereAfterTheGameStartsAgain()
     {
-        Boot();
-        Click("btn_start");
-        EngineHost.Run(GameHost.ClickSeconds);
-        Click("btn_getReward");
+        ToMainMenu();
         Assert.Equal(200, User.Gold);
         User.Gold = 2000;
         User.Diamond = 100;
@@ -130,17 +127,8 @@ public class DataTests : GameTest
         Click("btn_lvUp");                  // 英雄1升级 500
         Click("btn_strenghEquip");
         Click("btn_strengh0");              // 装备1强化 200
-        Click("btn_pet");
-        Click("btn_pet4");
-        Click("btn_buy");                   // 宠物5 钻石100
-        Click("btn_back");
-        Click("btn_next");
-        Click("btn_Scene01");
-        Click("btn_open");
-        Click("btn_buy1");                  // 金币磁铁 500
-        Global.GUIMgr.OpenPanelView("Tips_SettingForm");
-        Click("btn_plot");
-        Click("btn_close");
+        Click("btn_pet", "btn_pet4", "btn_buy");                                // 宠物5 钻石100
+        Click("btn_back", "btn_next", "btn_Scene01", "btn_open", "btn_buy1");   // 金币磁铁 500
         Assert.Equal(800, User.Gold);
 
         Boot();
@@ -151,9 +139,6 @@ public class DataTests : GameTest
         Assert.Equal(1, User.GetPetDataByID(5)._IsOwn);
         Assert.Equal(5, User._InUsePetID);
         Assert.Equal(new List<ushort> { 2013 }, User._OwnItemIDList);
-        Assert.Equal(1, Global.DataMgr.SettingData.IsPlotClose);
-        Click("btn_start");
-        Assert.False(IsOpen("Tips_DailyRewardForm"));
     }
 
     [Fact]

@@ -42,10 +42,12 @@ public class FightTests : GameTest
     static void EnterFirstLevel()
     {
         Boot();
-        foreach (string button in new[] { "btn_start", "btn_start_normal", "btn_next", "btn_Scene01", "btn_open", "btn_next" })
-        {
-            Click(button);
-        }
+        Click("btn_start", "btn_start_normal", "btn_next", "btn_Scene01", "btn_open", "btn_next");
+        PassPlot();
+    }
+
+    static void PassPlot()
+    {
         while (IsOpen("Tips_PlotDialogForm"))
         {
             Click("btn_pass");
@@ -69,10 +71,7 @@ public class FightTests : GameTest
     public void EnteringAFightLoadsThenPlaysThePlotThenTheHeroComesIn()
     {
         Boot();
-        foreach (string button in new[] { "btn_start", "btn_start_normal", "btn_next", "btn_Scene01", "btn_open" })
-        {
-            Click(button);
-        }
+        Click("btn_start", "btn_start_normal", "btn_next", "btn_Scene01", "btn_open");
         Main.Instance.EnterFightGame();
         Assert.True(IsOpen("Tips_LoadingForm") && IsOpen("FightForm"));
         EngineHost.Run(1.2f);
@@ -81,8 +80,7 @@ public class FightTests : GameTest
         Assert.True(Global.CharacterMgr.IsPlotLock);
         EngineHost.Run(3);
         Assert.Empty(Npcs<Monster>());
-        Click("btn_pass");
-        Click("btn_pass");
+        Click("btn_pass", "btn_pass");
         Assert.False(IsOpen("Tips_PlotDialogForm"));
         RunUntil(() => Hero.Movable, 5);
         Assert.InRange(Global.MainPlayerMgr.CurMainPlayerObj.transform.localPosition.y, -301f, -299f);
@@ -98,7 +96,7 @@ public class FightTests : GameTest
     }
 
     [Fact]
-    public void TheLevelSendsMonstersThatTheHerosFireHitsForScore()
+    public void AHeroThatShootsAndDodgesALittleWinsTheFirstLevel()
     {
         EnterFirstLevel();
         RunUntil(() => Npcs<Monster>().Any(m => m.DisplayObject.transform.position.x == 0), 5);
@@ -111,6 +109,23 @@ public class FightTests : GameTest
         Assert.Equal(1, User.KilledNum);
         EngineHost.Run(1);
         Assert.Equal(User.CurScore.ToString(), Form<FightForm>("FightForm").Label_Score.text);
+
+        for (int i = 0; Hero.Movable; i++)
+        {
+            Key(i % 2 == 0 ? "a" : "d", 0.3f);
+            EngineHost.Run(3);
+            Assert.True(i < 100 && Hero.IsLive);
+        }
+        RunUntil(() => IsOpen("FightResultForm"), 10);
+        EngineHost.Run(4);
+        string result = Shown("FightResultForm");
+        Assert.StartsWith("战斗胜利|" + User.FinalScore + "|" + User.FinalGold + "|" + User.KilledNum, result);
+        Assert.Contains("|x" + User.CurLevelAssess, result);
+        Assert.True(User.CurLevelAssess > 0 && User.KilledNum > 5);
+        Assert.Equal(1002, User.CurSceneLevelID);
+
+        Click("btn_home", "btn_start_normal", "btn_next", "btn_Scene02");
+        Assert.Contains("熔岩峡谷", GameHost.Show());
     }
 
     [Fact]
@@ -187,11 +202,7 @@ public class FightTests : GameTest
 
         // 倒计时结束不复活也是失败
         Click("btn_again");
-        while (IsOpen("Tips_PlotDialogForm"))
-        {
-            Click("btn_pass");
-        }
-        RunUntil(() => Hero.Movable, 5);
+        PassPlot();
         Hero.HP = 0;
         RunUntil(() => IsOpen("FightResultForm"), 10);
         Click("btn_home");
@@ -224,31 +235,6 @@ public class FightTests : GameTest
     }
 
     [Fact]
-    public void AHeroThatShootsAndDodgesALittleWinsTheFirstLevel()
-    {
-        EnterFirstLevel();
-        for (int i = 0; Hero.Movable; i++)
-        {
-            Key(i % 2 == 0 ? "a" : "d", 0.3f);
-            EngineHost.Run(3);
-            Assert.True(i < 100 && Hero.IsLive);
-        }
-        RunUntil(() => IsOpen("FightResultForm"), 10);
-        EngineHost.Run(4);
-        string result = Shown("FightResultForm");
-        Assert.StartsWith("战斗胜利|" + User.FinalScore + "|" + User.FinalGold + "|" + User.KilledNum, result);
-        Assert.Contains("|x" + User.CurLevelAssess, result);
-        Assert.True(User.CurLevelAssess > 0 && User.KilledNum > 5);
-        Assert.Equal(1002, User.CurSceneLevelID);
-
-        Click("btn_home");
-        Click("btn_start_normal");
-        Click("btn_next");
-        Click("btn_Scene02");
-        Assert.Contains("熔岩峡谷", GameHost.Show());
-    }
-
-    [Fact]
     public void ChallengeRoundsLoopUntilTheHeroFalls()
     {
         Boot();
@@ -256,10 +242,7 @@ public class FightTests : GameTest
         {
             User.UpdateFightResultData(0, true);
         }
-        foreach (string button in new[] { "btn_start", "btn_start_challange", "btn_next", "btn_next" })
-        {
-            Click(button);
-        }
+        Click("btn_start", "btn_start_challange", "btn_next", "btn_next");
         Assert.Equal(2, Global.CharacterMgr.CurMode);
         WaitForBoss().HP = 0;
         RunUntil(() => Global.CharacterMgr.LoopRound == 2, 5);
@@ -300,28 +283,11 @@ public class FightTests : GameTest
     }
 
     [Fact]
-    public void TheBossBarFollowsItsHPAndAQuickUnhurtWinGetsThreeStars()
+    public void TheBossDropsItsGroupItsBarFollowsItsHPAndAQuickUnhurtWinGetsThreeStars()
     {
         EnterFirstLevel();
         Boss boss = WaitForBoss();
-        FightForm form = Form<FightForm>("FightForm");
-        Assert.True(form.Slider_BossHP.gameObject.activeSelf);
-        boss.HP = boss.MaxHP / 2;
-        Assert.Equal(0.5f, form.Slider_BossHP.value);
-        User.HeroHurtTimes = 0;
-        boss.HP = 0;
-        Assert.False(form.Slider_BossHP.gameObject.activeSelf);
-        Assert.Equal("ui_perfect", form.EffectListParent.FindChild("E9005(Clone)").FindChild("word1").GetComponent<UISprite>().spriteName);
-        RunUntil(() => IsOpen("FightResultForm"), 10);
-        EngineHost.Run(4);
-        Assert.Contains("|x3", Shown("FightResultForm"));
-    }
-
-    [Fact]
-    public void TheBossDropsItsGroupAndPickedUpItemsTakeEffect()
-    {
-        EnterFirstLevel();
-        IEnumerator drop = WaitForBoss().CreateDrapItem();
+        IEnumerator drop = boss.CreateDrapItem();
         while (drop.MoveNext())
         {
         }
@@ -338,5 +304,17 @@ public class FightTests : GameTest
         }
         Assert.Equal(80, Hero.HP);
         Assert.Equal(gold + 10, User.CurFightGold);
+
+        FightForm form = Form<FightForm>("FightForm");
+        Assert.True(form.Slider_BossHP.gameObject.activeSelf);
+        boss.HP = boss.MaxHP / 2;
+        Assert.Equal(0.5f, form.Slider_BossHP.value);
+        User.HeroHurtTimes = 0;
+        boss.HP = 0;
+        Assert.False(form.Slider_BossHP.gameObject.activeSelf);
+        Assert.Equal("ui_perfect", form.EffectListParent.FindChild("E9005(Clone)").FindChild("word1").GetComponent<UISprite>().spriteName);
+        RunUntil(() => IsOpen("FightResultForm"), 10);
+        EngineHost.Run(4);
+        Assert.Contains("|x3", Shown("FightResultForm"));
     }
 }

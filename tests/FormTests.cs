@@ -70,10 +70,7 @@ public class FormTests : GameTest
 
         Global.GUIMgr.OpenPanelView("MainForm");
         EngineHost.Run(GameHost.ClickSeconds);
-        foreach (string button in new[] { "btn_start_normal", "btn_next", "btn_Scene01", "btn_open", "btn_next" })
-        {
-            Click(button);
-        }
+        Click("btn_start_normal", "btn_next", "btn_Scene01", "btn_open", "btn_next");
         Assert.True(IsOpen("FightForm"));
         OpenEach(FightForms);
     }

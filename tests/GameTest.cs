@@ -26,12 +26,27 @@ public abstract class GameTest
     }
 
     /// <summary>
-    /// 点击当前打开界面中的按钮，并确认没有异常
+    /// 依次点击当前打开界面中的按钮，并确认没有异常
     /// </summary>
-    protected static void Click(string buttonName)
+    protected static void Click(params string[] buttonNames)
     {
-        Assert.True(GameHost.Click(buttonName), "no active button " + buttonName);
-        Assert.Empty(EngineHost.Exceptions);
+        foreach (string buttonName in buttonNames)
+        {
+            Assert.True(GameHost.Click(buttonName), "no active button " + buttonName);
+            Assert.Empty(EngineHost.Exceptions);
+        }
+    }
+
+    /// <summary>
+    /// 启动, 开始, 领第一天的每日奖励, 回到主界面
+    /// </summary>
+    protected static void ToMainMenu()
+    {
+        Boot();
+        Click("btn_start");
+        EngineHost.Run(1);
+        Click("btn_getReward");
+        EngineHost.Run(6);
     }
 
     protected static bool IsOpen(string formName)

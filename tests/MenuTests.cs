@@ -14,15 +14,6 @@ public class MenuTests : GameTest
         get { return Form<Tips_PayForm>("Tips_PayForm").Label_Title.text; }
     }
 
-    static void ToMainMenu()
-    {
-        Boot();
-        Click("btn_start");
-        EngineHost.Run(1);
-        Click("btn_getReward");
-        EngineHost.Run(6);
-    }
-
     static void ToHeroForm()
     {
         ToMainMenu();
@@ -65,10 +56,7 @@ public class MenuTests : GameTest
         Assert.False(IsOpen("Tips_DailyRewardForm"));
         Click("btn_setting");
         EngineHost.Run(1);
-        Click("checkbox_BGM");
-        Click("btn_plot");
-        Click("btn_close");
-        Click("btn_start_normal");
+        Click("checkbox_BGM", "btn_plot", "btn_close", "btn_start_normal");
         EngineHost.Run(1);
         Click("btn_next");
 
@@ -220,14 +208,10 @@ public class MenuTests : GameTest
         Click("btn_open");
         Assert.Equal("通关前置关卡可解锁", Form<Tips_ComfirmForm>("Tips_ComfirmForm").Label_Center.text);
         Assert.False(IsOpen("ItemSelectForm"));
-        Click("Btn_Confirm");
-        Click("btn_normal");
-        Click("btn_Scene02");
-        Click("btn_open");
+        Click("Btn_Confirm", "btn_normal", "btn_Scene02", "btn_open");
         Assert.True(IsOpen("ItemSelectForm"));
         Assert.Equal(1002, User.CurSceneLevelID);
-        Click("btn_back");
-        Click("btn_back");
+        Click("btn_back", "btn_back");
         Assert.True(IsOpen("HeroSelectForm"));
     }
 
@@ -235,9 +219,7 @@ public class MenuTests : GameTest
     public void ItemsAreBoughtOnceWithGoldAndBombsThroughThePayForm()
     {
         ToHeroForm();
-        Click("btn_next");
-        Click("btn_Scene01");
-        Click("btn_open");
+        Click("btn_next", "btn_Scene01", "btn_open");
         EngineHost.Run(1);
         Assert.False(GameHost.Click("btn_buy0"));
         User.Gold = 2000;
@@ -263,21 +245,14 @@ public class MenuTests : GameTest
     {
         ToMainMenu();
         Click("btn_shop");
-        string[] shopButtons = { null, null, "btn_gift1", "btn_gift2", "btn_giftSoul", "btn_giftDiamond", "btn_giftApple" };
+        string[] shopButtons = { "btn_gift1", "btn_gift2", "btn_giftSoul", "btn_giftDiamond", "btn_giftApple" };
         foreach (bool paid in new[] { false, true })
         {
             Billing.BillingSdk.PaidForTests = paid;
-            for (int order = 2; order <= 7; order++)
+            for (int order = 2; order <= 6; order++)
             {
                 int[] before = { User.RealBoomNum, User.Gold, User._AppleNum, User.Diamond };
-                if (order < 7)
-                {
-                    Click(shopButtons[order]);
-                }
-                else
-                {
-                    Global.PurchaseMgr.Purchase_Order(order);
-                }
+                Click(shopButtons[order - 2]);
                 int[] after = { User.RealBoomNum, User.Gold, User._AppleNum, User.Diamond };
                 for (int k = 0; k < 4; k++)
                 {

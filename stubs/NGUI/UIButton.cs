@@ -1,11 +1,13 @@
-// Stand-in for NGUI: UIButton, runs its onClick delegates when clicked (the "OnClick" message).
+// Stand-in for NGUI: UIButton, runs its onClick delegates when clicked (the "OnClick" message) and colours its widget by its state.
 using System.Collections.Generic;
+using UnityEngine;
 
-public class UIButton : UIButtonColor
+public class UIButton : MonoBehaviour
 {
     public static UIButton current;
     public List<EventDelegate> onClick = new List<EventDelegate>();
     private bool m_IsEnabled = true;
+    private Color m_DefaultColor = Color.white;
 
     public bool isEnabled
     {
@@ -13,14 +15,25 @@ public class UIButton : UIButtonColor
         set { m_IsEnabled = value; UpdateColor(value, true); }
     }
 
-    protected override bool IsUsable()
+    public Color defaultColor
     {
-        return isEnabled;
+        get { return m_DefaultColor; }
+        set { m_DefaultColor = value; UpdateColor(isEnabled, true); }
+    }
+
+    /// <summary>
+    /// 可用时显示默认颜色，不可用时显示灰色
+    /// </summary>
+    public void UpdateColor(bool shouldBeEnabled, bool immediate)
+    {
+        UIWidget widget = GetComponentInChildren<UIWidget>();
+        if (widget != null)
+            widget.color = shouldBeEnabled ? m_DefaultColor : Color.gray;
     }
 
     void OnClick()
     {
-        if (!isEnabled || !gameObject.activeInHierarchy)
+        if (!isEnabled)
             return;
         UIButton before = current;
         current = this;

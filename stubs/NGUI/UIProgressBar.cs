@@ -1,7 +1,8 @@
 // Stand-in for NGUI: UIProgressBar, a 0..1 value that runs onChange (with current set) when it changes.
 using System.Collections.Generic;
+using UnityEngine;
 
-public class UIProgressBar : UIWidgetContainer
+public class UIProgressBar : MonoBehaviour
 {
     public static UIProgressBar current;
     public List<EventDelegate> onChange = new List<EventDelegate>();
@@ -12,7 +13,7 @@ public class UIProgressBar : UIWidgetContainer
         get { return m_Value; }
         set
         {
-            float v = value < 0f ? 0f : (value > 1f ? 1f : value);
+            float v = Mathf.Clamp01(value);
             if (v == m_Value)
                 return;
             m_Value = v;

@@ -1,7 +1,7 @@
 // Stand-in for NGUI: UITexture, a widget showing one texture.
 using UnityEngine;
 
-public class UITexture : UIBasicSprite
+public class UITexture : UIWidget
 {
     public Texture mainTexture { get; set; }
 }

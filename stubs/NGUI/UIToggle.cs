@@ -1,5 +1,7 @@
 // Stand-in for NGUI: UIToggle, a check box holding its state.
-public class UIToggle : UIWidgetContainer
+using UnityEngine;
+
+public class UIToggle : MonoBehaviour
 {
     public bool value { get; set; }
 }

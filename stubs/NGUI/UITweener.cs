@@ -1,4 +1,4 @@
-// Stand-in for NGUI: UITweener, the base of the tweens: run in Update over delay + duration, by style.
+// Stand-in for NGUI: UITweener, the base of the tweens: run in Update over delay + duration, once or ping-pong.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -7,7 +7,6 @@ public class UITweener : MonoBehaviour
     public enum Style
     {
         Once,
-        Loop,
         PingPong,
     }
 
@@ -42,9 +41,7 @@ public class UITweener : MonoBehaviour
             current = before;
             return;
         }
-        if (style == Style.Loop)
-            factor -= (float)System.Math.Floor(factor);
-        else if (style == Style.PingPong)
+        if (style == Style.PingPong)
         {
             factor -= 2f * (float)System.Math.Floor(factor / 2f);
             if (factor > 1f)

@@ -1,7 +1,7 @@
 // Stand-in for NGUI: UIWidget, a widget holding its size and colour (nothing is drawn).
 using UnityEngine;
 
-public class UIWidget : UIRect
+public class UIWidget : MonoBehaviour
 {
     public int width { get; set; } = 100;
     public int height { get; set; } = 100;

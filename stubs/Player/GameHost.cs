@@ -146,7 +146,7 @@ public static class GameHost
     /// <summary>
     /// The open forms, topmost first: the tips (on the tips layer), then the other forms; latest first in each.
     /// </summary>
-    public static List<KeyValuePair<string, GameObject>> OpenForms()
+    static List<KeyValuePair<string, GameObject>> OpenForms()
     {
         List<KeyValuePair<string, GameObject>> forms = new List<KeyValuePair<string, GameObject>>();
         int tipsCount = 0;

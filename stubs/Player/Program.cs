@@ -3,13 +3,12 @@ using System;
 
 public static class Program
 {
-    public static int Main()
+    public static void Main()
     {
         GameHost.Boot();
         string line;
         while ((line = Console.ReadLine()) != null && GameHost.Execute(line, Console.Out))
         {
         }
-        return 0;
     }
 }

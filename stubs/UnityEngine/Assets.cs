@@ -45,12 +45,6 @@ namespace UnityEngine
         public static Object Load(string path, Type type)
         {
             string file = Path.Combine(Application.dataPath, "Resources", path);
-            bool wantsObject = type == null || type == typeof(Object) || type == typeof(GameObject) || type == typeof(Transform);
-            if ((wantsObject || typeof(Component).IsAssignableFrom(type)) && (s_Cache.ContainsKey(path) || File.Exists(file + ".layout")))
-            {
-                if (!s_Cache.TryGetValue(path, out Object o)) s_Cache[path] = o = LayoutLoader.Load(file + ".layout");
-                return wantsObject && type != typeof(Transform) ? o : ((GameObject)o).GetComponent(type);
-            }
             if (type == null || type == typeof(Object) || type == typeof(TextAsset))
             {
                 foreach (string ext in new[] { ".bytes", ".txt" })
@@ -60,9 +54,12 @@ namespace UnityEngine
                     return t;
                 }
             }
-            if (!wantsObject) return null;
-            if (!s_Cache.TryGetValue(path + "#", out Object p)) s_Cache[path + "#"] = p = new GameObject(Path.GetFileName(path), true);
-            return type == typeof(Transform) ? (Object)((GameObject)p).transform : p;
+            if (type != null && type != typeof(Object) && type != typeof(GameObject) && type != typeof(Transform)) return null;
+            if (!s_Cache.TryGetValue(path, out Object o))
+            {
+                s_Cache[path] = o = File.Exists(file + ".layout") ? LayoutLoader.Load(file + ".layout") : new GameObject(Path.GetFileName(path), true);
+            }
+            return type == typeof(Transform) ? ((GameObject)o).transform : o;
         }
 
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
@@ -76,11 +73,9 @@ namespace UnityEngine
 
         public WWW(string url)
         {
-            string file = url.StartsWith("jar:file://") ? url.Substring(11).Replace("!/assets/", "/StreamingAssets/")
-                : url.StartsWith("file://") ? url.Substring(7) : null;
-            if (file == null) error = "no network: " + url;
-            else if (!File.Exists(file)) error = "file not found: " + file;
-            else bytes = File.ReadAllBytes(file);
+            string file = url.Substring("jar:file://".Length).Replace("!/assets/", "/StreamingAssets/");
+            if (File.Exists(file)) bytes = File.ReadAllBytes(file);
+            else error = "file not found: " + file;
         }
     }
 }

@@ -13,21 +13,15 @@ namespace UnityEngine
     {
         public Vector2 size { get; set; } = Vector2.one;
         public Vector2 center { get; set; }
-        public Vector2 offset { get { return center; } set { center = value; } }
     }
 
-    public class Collider : Component
+    public class BoxCollider : Component
     {
         public bool enabled { get; set; } = true;
-    }
-
-    public class BoxCollider : Collider
-    {
     }
 
     public class Renderer : Component
     {
-        public bool enabled { get; set; } = true;
         public string sortingLayerName { get; set; } = "Default";
         public int sortingOrder { get; set; }
         public Material sharedMaterial { get; set; }
@@ -58,9 +52,8 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         public float startSize { get; set; } = 1;
-        public bool isPlaying { get; private set; }
 
-        public void Play() { isPlaying = true; }
+        public void Play() { }
         public void Clear() { }
     }
 

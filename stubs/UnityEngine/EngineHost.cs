@@ -12,7 +12,7 @@ namespace UnityEngine
         const double Step = 1.0 / 60;
         const double Eps = 1e-6;
 
-        internal sealed class InvokeEntry
+        sealed class InvokeEntry
         {
             public MonoBehaviour Owner;
             public string Method;
@@ -23,19 +23,18 @@ namespace UnityEngine
 
         internal static readonly List<GameObject> s_Objects = new List<GameObject>();
         internal static readonly List<Object> s_PendingDestroy = new List<Object>();
-        internal static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
+        static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
         static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
         static Dictionary<long, BoxCollider2D[]> s_Contacts = new Dictionary<long, BoxCollider2D[]>();
         static readonly Dictionary<Type, Dictionary<string, MethodInfo>> s_Methods = new Dictionary<Type, Dictionary<string, MethodInfo>>();
         static readonly HashSet<string> s_Logged = new HashSet<string>();
-        internal static double s_Time;
+        static double s_Time;
         static string s_PersistentDataPath;
 
         /// <summary>Application.Quit 被调用过</summary>
         public static bool QuitRequested;
         /// <summary>消息/协程里抛出的异常 (像 Unity 一样记录后继续运行)</summary>
         public static readonly List<Exception> Exceptions = new List<Exception>();
-        public static string DataPath = Path.Combine(AppContext.BaseDirectory, "Assets");
 
         public static string PersistentDataPath
         {

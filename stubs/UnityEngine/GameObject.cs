@@ -97,7 +97,6 @@ namespace UnityEngine
             foreach (Transform t in go.m_Transform.m_Children) Collect(t.gameObject, includeInactive, list);
         }
 
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 
         /// <summary>按名字调用本物体每个脚本上的方法 (未激活的物体不收)</summary>
@@ -133,7 +132,7 @@ namespace UnityEngine
                 mb.m_Awoken = true;
                 EngineHost.Call(mb, "Awake", null);
             }
-            bool on = active && mb.m_Enabled && mb.m_Awoken && go.activeInHierarchy;
+            bool on = active && mb.m_Enabled;
             if (on == mb.m_On) return;
             mb.m_On = on;
             EngineHost.Call(mb, on ? "OnEnable" : "OnDisable", null);

@@ -27,7 +27,7 @@ namespace UnityEngine
         public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
-        public void SendMessage(string methodName) { m_GameObject.SendMessage(methodName); }
+        public void SendMessage(string methodName) { m_GameObject.SendMessage(methodName, null); }
     }
 
     public class Behaviour : Component
@@ -73,12 +73,8 @@ namespace UnityEngine
         public void StopAllCoroutines() { EngineHost.StopCoroutines(null, this, null); }
     }
 
-    public class YieldInstruction
-    {
-    }
-
     /// <summary>正在运行的协程; yield 它会等到它结束</summary>
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour m_Owner;
         internal IEnumerator m_Routine;
@@ -89,14 +85,14 @@ namespace UnityEngine
         internal int m_StartFrame;
     }
 
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal float m_Seconds;
 
         public WaitForSeconds(float seconds) { m_Seconds = seconds; }
     }
 
-    public class AsyncOperation : YieldInstruction
+    public class AsyncOperation
     {
     }
 }

@@ -20,8 +20,7 @@ namespace UnityEngine
         public static Object Instantiate(Object original)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
-            GameObject go = (original as GameObject) ?? (original is Component ? ((Component)original).gameObject : null);
-            if (go == null) return (Object)original.MemberwiseClone();
+            GameObject go = (original as GameObject) ?? ((Component)original).gameObject;
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             var pairs = new List<KeyValuePair<Component, Component>>();
             GameObject copy = CloneTree(go, null, map, pairs);
@@ -120,6 +119,5 @@ namespace UnityEngine
         public static implicit operator bool(Object o) { return !(o is null) && !o.m_Destroyed; }
         public override bool Equals(object o) { return o is Object ? this == (Object)o : o == null && m_Destroyed; }
         public override int GetHashCode() { return m_Id; }
-        public override string ToString() { return name + " (" + GetType().FullName + ")"; }
     }
 }

@@ -37,11 +37,11 @@ namespace UnityEngine
 
         public static void SetKey(string key, bool down)
         {
-            if (down) s_Keys.Add(key.ToLowerInvariant());
-            else s_Keys.Remove(key.ToLowerInvariant());
+            if (down) s_Keys.Add(key);
+            else s_Keys.Remove(key);
         }
 
-        public static bool GetKey(string name) { return s_Keys.Contains(name.ToLowerInvariant()); }
+        public static bool GetKey(string name) { return s_Keys.Contains(name); }
         public static bool anyKey { get { return s_Keys.Count > 0; } }
         public static int touchCount { get { return 0; } }
         public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
@@ -49,7 +49,7 @@ namespace UnityEngine
 
     public sealed class Application
     {
-        public static string dataPath { get { return EngineHost.DataPath; } }
+        public static string dataPath { get { return Path.Combine(AppContext.BaseDirectory, "Assets"); } }
         public static void Quit() { EngineHost.QuitRequested = true; }
     }
 
@@ -58,7 +58,7 @@ namespace UnityEngine
         public static void Log(object message) { Console.WriteLine(message); }
     }
 
-    /// <summary>每次 Set 都把全部键值写回 PersistentDataPath/PlayerPrefs.txt (每行: 键 类型 值, 以制表符分隔)</summary>
+    /// <summary>每次 Set 都把全部键值写回 PersistentDataPath/PlayerPrefs.txt (每行: 键 类型 值, 以制表符分隔, 键和值按 URI 转义)</summary>
     public sealed class PlayerPrefs
     {
         static Dictionary<string, object> s_Values;
@@ -75,9 +75,8 @@ namespace UnityEngine
                 foreach (string line in File.ReadAllLines(FilePath))
                 {
                     string[] p = line.Split('\t');
-                    if (p.Length != 3) continue;
-                    string key = Unescape(p[0]), v = Unescape(p[2]);
-                    s_Values[key] = p[1] == "i" ? int.Parse(v, CultureInfo.InvariantCulture)
+                    string v = Uri.UnescapeDataString(p[2]);
+                    s_Values[Uri.UnescapeDataString(p[0])] = p[1] == "i" ? int.Parse(v, CultureInfo.InvariantCulture)
                         : p[1] == "f" ? float.Parse(v, CultureInfo.InvariantCulture) : (object)v;
                 }
                 return s_Values;
@@ -102,35 +101,15 @@ namespace UnityEngine
         static void Set(string key, object value)
         {
             Values[key] = value;
-            Save();
-        }
-
-        public static void Save()
-        {
             var sb = new StringBuilder();
             foreach (var kv in Values)
             {
                 string type = kv.Value is int ? "i" : kv.Value is float ? "f" : "s";
-                sb.Append(Escape(kv.Key)).Append('\t').Append(type).Append('\t')
-                  .Append(Escape(Convert.ToString(kv.Value, CultureInfo.InvariantCulture))).Append('\n');
+                sb.Append(Uri.EscapeDataString(kv.Key)).Append('\t').Append(type).Append('\t')
+                  .Append(Uri.EscapeDataString(Convert.ToString(kv.Value, CultureInfo.InvariantCulture))).Append('\n');
             }
             Directory.CreateDirectory(EngineHost.PersistentDataPath);
-            File.WriteAllText(FilePath + ".tmp", sb.ToString());
-            File.Move(FilePath + ".tmp", FilePath, true);
-        }
-
-        static string Escape(string s) { return s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r"); }
-
-        static string Unescape(string s)
-        {
-            var sb = new StringBuilder();
-            for (int i = 0; i < s.Length; i++)
-            {
-                char c = s[i];
-                if (c == '\\' && i + 1 < s.Length) { c = s[++i]; c = c == 't' ? '\t' : c == 'n' ? '\n' : c == 'r' ? '\r' : c; }
-                sb.Append(c);
-            }
-            return sb.ToString();
+            File.WriteAllText(FilePath, sb.ToString());
         }
     }
 }

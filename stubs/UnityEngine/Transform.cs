@@ -31,12 +31,25 @@ namespace UnityEngine
 
         public Quaternion rotation { get { return Quaternion.Euler(eulerAngles); } set { eulerAngles = value.eulerAngles; } }
 
-        public Transform parent { get { return m_Parent; } set { SetParent(value, true); } }
+        public Transform parent
+        {
+            get { return m_Parent; }
+            set
+            {
+                Vector3 pos = position, euler = eulerAngles, scale = lossyScale, ps = value == null ? Vector3.one : value.lossyScale;
+                SetParentQuiet(value);
+                m_LocalScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
+                eulerAngles = euler;
+                position = pos;
+                GameObject.Refresh(gameObject);
+            }
+        }
+
         public int childCount { get { return m_Children.Count; } }
         public Transform GetChild(int index) { return m_Children[index]; }
 
         /// <summary>按 '/' 分隔的路径逐级找子物体 (含未激活的)</summary>
-        public Transform Find(string name)
+        public Transform FindChild(string name)
         {
             Transform t = this;
             foreach (string part in name.Split('/'))
@@ -45,22 +58,6 @@ namespace UnityEngine
                 if (t == null) return null;
             }
             return t;
-        }
-
-        public Transform FindChild(string name) { return Find(name); }
-
-        public void SetParent(Transform p, bool worldPositionStays)
-        {
-            Vector3 pos = position, euler = eulerAngles, scale = lossyScale;
-            SetParentQuiet(p);
-            if (worldPositionStays)
-            {
-                Vector3 ps = p == null ? Vector3.one : p.lossyScale;
-                m_LocalScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
-                eulerAngles = euler;
-                position = pos;
-            }
-            GameObject.Refresh(gameObject);
         }
 
         internal void SetParentQuiet(Transform p)

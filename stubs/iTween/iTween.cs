@@ -65,7 +65,7 @@ public class iTween : MonoBehaviour
     {
         foreach (iTween old in target.GetComponents<iTween>())
         {
-            if (old != null && old.m_IsAdd == isAdd)
+            if (old.m_IsAdd == isAdd)
                 Destroy(old);
         }
         iTween tween = target.AddComponent<iTween>();
@@ -137,7 +137,7 @@ public class iTween : MonoBehaviour
         if (!finished)
             return;
         Destroy(this);
-        if (m_OnComplete != null && m_OnCompleteTarget != null)
+        if (m_OnComplete != null)
             m_OnCompleteTarget.SendMessage(m_OnComplete, null, SendMessageOptions.DontRequireReceiver);
     }
 

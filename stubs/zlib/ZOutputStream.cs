@@ -26,8 +26,7 @@ namespace ComponentAce.Compression.Libs.zlib
         public ZOutputStream(Stream output, int level)
         {
             m_Output = output;
-            CompressionLevel cl = level == 0 ? CompressionLevel.NoCompression : level < 6 ? CompressionLevel.Fastest : level == 9 ? CompressionLevel.SmallestSize : CompressionLevel.Optimal;
-            m_Deflater = new ZLibStream(output, cl, true);
+            m_Deflater = new ZLibStream(output, level == 0 ? CompressionLevel.NoCompression : CompressionLevel.Optimal, true);
         }
 
         public void Write(byte[] buffer, int offset, int count)

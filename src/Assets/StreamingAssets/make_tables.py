@@ -166,7 +166,7 @@ for k in range(SCENES):
                        350 + 150 * k, k + 1, k + 1, '守关首领盘踞于此'))
 
 # ---- Plot: (ID, belongSceneLvID, groupId, SpeakOrder, SpeakerID, SpeakContent); group 1 opens the level
-lines = [(1, 1, 1, '前方有怪物出没!'), (1, 2, 2, '小心, 首领就在后面.'), (2, 1, 1, '准备迎战首领!')]
+lines = [(1, 1, 1, '前方有怪物出没!'), (1, 2, 2, '小心, 首领就在后面.')]
 for k in range(SCENES):
     for line in lines:
         T['Plot'].append((len(T['Plot']) + 1, 1001 + k) + line)

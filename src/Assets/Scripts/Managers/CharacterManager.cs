@@ -8,7 +8,7 @@ using System.Collections.Generic;
 /// </summary>
 public class CharacterManager
 {
-    private ArrayList m_PointList = new ArrayList();
+    private ArrayList m_PointList;
     private int m_PointIndex;
     private float m_CurDist;
     private float m_CurSpeed;
@@ -107,7 +107,6 @@ public class CharacterManager
             obj.transform.position = new Vector3(data._PosX, data._PosY, 0);
             MonsterEmitter emitter = obj.AddComponent<MonsterEmitter>();
             emitter.enabled = false;
-            emitter.m_Position = new Vector2(data._PosX, data._PosY);
             emitter.m_MonsterID = data._MonsterID;
             emitter.m_IsMissile = data._IsMissile;
             emitter.m_IsMissileFollow = data._IsMissileFollow;
@@ -217,8 +216,7 @@ public class CharacterManager
             {
                 continue;
             }
-            Vector3 pos = monster.DisplayObject.transform.position;
-            float dist = (pos.x - heroPos.x) * (pos.x - heroPos.x) + (pos.y - heroPos.y) * (pos.y - heroPos.y);
+            float dist = Vector2.Distance(monster.DisplayObject.transform.position, heroPos);
             if (dist < minDist)
             {
                 minDist = dist;

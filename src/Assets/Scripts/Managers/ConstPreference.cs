@@ -44,7 +44,7 @@ public class ConstPreference
     public const float FIGHTFORM_RIGHT_BORDER = 160f;
     public static Point Screen_LeftTop = new Point(-GAME_SCREEN_WIDTH / 2, GAME_SCREEN_HEIGHT / 2);
     public static Point Screen_RightDown = new Point(GAME_SCREEN_WIDTH / 2, -GAME_SCREEN_HEIGHT / 2);
-    public static int[] GUIDE_DIALOG_POSY = { 200, 200, -200, 200, -200, 200, -200, 200, -200, 200, -200, 200, -200, 200, -200, 200, -200, 200, -200, 200 };
+    public static int[] GUIDE_DIALOG_POSY = { 200, 200, -200, 200, -200, 200, -200, 200, -200, 200, -200, 200, -200, 200, -200, 200, -200 };
 
     /// <summary>
     /// 商店礼包 [状态-1, 炸弹/魂石/龙果/钻石/价格(元)]

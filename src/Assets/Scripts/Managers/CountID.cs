@@ -4,6 +4,5 @@
 public enum CountID
 {
     CountID_1 = 1,
-    CountID_2 = 2,
     CountID_3 = 3
 }

@@ -82,7 +82,7 @@ public class FlyingObject : SpriteObject
 
     protected override void Move()
     {
-        float dt = m_IgnoreTimeScale ? RealTime.deltaTime : Time.deltaTime;
+        float dt = Time.deltaTime;
         if (m_IsOpenChangeAcc && Time.time - m_LastTime > m_ChangeIntervalTime)
         {
             m_IsOpenChangeAcc = false;

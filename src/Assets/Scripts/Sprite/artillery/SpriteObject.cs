@@ -83,8 +83,7 @@ public class SpriteObject : MGObject, ILivable
             if (m_DisplayObject == null)
                 return;
             Transform trans = m_DisplayObject.transform;
-            Vector3 pos = LayerPoint(trans.position);
-            pos = new Vector3(value.x, value.y, pos.z);
+            Vector3 pos = new Vector3(value.x, value.y, LayerPoint(trans.position).z);
             Layer layer = Global.LayerMgr.GetLayer(m_BelongLayer);
             trans.position = layer != null ? layer.DisplayObject.transform.TransformPoint(pos) : pos;
         }

@@ -1,6 +1,0 @@
-// Stand-in for NGUI: UIWidgetContainer, the base of NGUI's interactive controls.
-using UnityEngine;
-
-public class UIWidgetContainer : MonoBehaviour
-{
-}
