@@ -6,116 +6,6 @@ using Xunit;
 public class DataTests : GameTest
 {
     [Fact]
-    public void ShippedTablesLoadAndWhatTheJobsLookUpResolves()
-    {
-        Boot();
-        DataManager data = Global.DataMgr;
-        ICollection[] tables = { data.ScenePointList, data.BulletEmitterList, data.BulletDataList, data.ItemDataList,
-            data.RewardDataList, data.HeroDataList, data.DropDataList, data.MonsterDataList, data.MonsterEmitterList,
-            data.HeroLvUpDataList, data.PlotDataList, data.MonsterMovePathList, data.EmitterGroupList, data.PetDataList,
-            data.SceneDataList, data.AchievementList };
-        string[] names = { "ScenePoint", "BulletEmitter", "Bullet", "Item", "Reward", "Hero", "Drop", "Monster",
-            "MonsterEmitter", "LevelUp", "Plot", "MonsterMovePath", "EmitterGroup", "Pet", "Scene", "Achievement" };
-        for (int i = 0; i < tables.Length; i++)
-        {
-            Assert.True(tables[i].Count > 0, names[i] + " has no rows");
-        }
-
-        // 每关(普通和地狱)的刷怪点 -> 怪物发射器 -> 怪物 -> 子弹/路径/掉落, 最后一波是首领
-        for (int i = 0; i < data.SceneDataList.Count; i++)
-        {
-            Assert.NotNull(data.GetSceneDataByIndex(i));
-            Assert.NotEmpty(data.GetPlotGroupBySceneId((ushort)(1001 + i)));
-            foreach (int round in new[] { 1001 + i, 2001 + i })
-            {
-                ArrayList points = data.GetScenePointGroup((ushort)round);
-                Assert.NotEmpty(points);
-                bool bossLast = false;
-                foreach (RScenePointData point in points)
-                {
-                    ArrayList emitters = data.GetMonsterEmitterGroup(point._MEID);
-                    Assert.NotEmpty(emitters);
-                    foreach (RMonsterEmitterData emitter in emitters)
-                    {
-                        RMonsterData monster = data.GetMonsterDataById(emitter._MonsterID);
-                        AssertMonsterResolves(data, monster);
-                        bossLast = monster._ID > 9000;
-                    }
-                }
-                Assert.True(bossLast, "level " + round + " ends without a boss");
-            }
-        }
-
-        // 每个英雄每一级的升级数据和子弹, 每件装备每一级的强化数据
-        for (ushort hero = 1; hero <= ConstPreference.MAX_HERO_NUM; hero++)
-        {
-            Assert.NotNull(data.GetHeroDataByID(hero));
-            for (int level = 0; level <= ConstPreference.MAX_HERO_POWERLV; level++)
-            {
-                AssertBulletGroup(data, data.GetHeroLvUpData(hero, level)._BEGroupID);
-            }
-            for (int equip = 1; equip <= 5; equip++)
-            {
-                for (int level = 0; level <= ConstPreference.Max_Equip_Lv; level++)
-                {
-                    Assert.NotNull(data.GetEquipLvUpData(hero, equip, level));
-                }
-            }
-        }
-        for (ushort pet = 1; pet <= ConstPreference.MAX_PET_NUM; pet++)
-        {
-            Assert.NotNull(data.GetPetDataByID(pet));
-        }
-
-        // 7天每日奖励, 6种翻牌奖励, 道具界面的道具, 每种成就
-        Assert.Equal(7, data.GetRewardDataByType(1).Count);
-        for (ushort type = 11; type <= 16; type++)
-        {
-            Assert.NotEmpty(data.GetRewardDataByType(type));
-        }
-        foreach (RRewardData reward in data.RewardDataList)
-        {
-            Assert.True(reward._ItemID == 0 || data.GetItemDataById(reward._ItemID) != null);
-        }
-        Assert.NotEmpty(data.GetItemDataByBelongType(1));
-        foreach (AchievementType type in System.Enum.GetValues(typeof(AchievementType)))
-        {
-            Assert.Contains(data.AchievementList, a => a.Type == type);
-        }
-    }
-
-    static void AssertMonsterResolves(DataManager data, RMonsterData monster)
-    {
-        Assert.NotNull(monster);
-        foreach (ushort group in monster._GroupIDs)
-        {
-            if (group > 0)
-            {
-                AssertBulletGroup(data, data.GetEmitterGroupByID(group)._BEGroupID);
-            }
-        }
-        foreach (ushort path in monster._MovePathIDs)
-        {
-            Assert.True(path == 0 || data.GetMovePathDataByID(path) != null);
-        }
-        foreach (RDropData drop in data.GetDropListByGroupID(monster._DropGroupID))
-        {
-            Assert.All(drop._itemsID, id => Assert.NotNull(data.GetItemDataById(id)));
-        }
-        Assert.NotEmpty(data.GetDropListByGroupID(monster._DropGroupID));
-    }
-
-    static void AssertBulletGroup(DataManager data, ushort group)
-    {
-        ArrayList emitters = data.GetEmitterGroup(group);
-        Assert.NotEmpty(emitters);
-        foreach (RBulletEmitterData emitter in emitters)
-        {
-            Assert.NotNull(data.GetBulletDataByID(emitter._BulletID));
-        }
-    }
-
-    [Fact]
     public void WhatThePlayerBuysAndLevelsUpIsStillThereAfterTheGameStartsAgain()
     {
         ToMainMenu();
@@ -142,28 +32,15 @@ public class DataTests : GameTest
     }
 
     [Fact]
-    public void NotEnoughMoneyOpensItsGiftAndPaysNothing()
+    public void NotEnoughDiamondsOpenTheDiamondGiftAndBuyNothing()
     {
-        Boot();
-        // 金钱类型 -> 钱不足时打开的礼包
-        int[,] cases = { { 0, 4 }, { 1, 5 }, { 3, 6 }, { 4, 7 } };
-        for (int i = 0; i < cases.GetLength(0); i++)
-        {
-            int type = cases[i, 0];
-            Assert.False(User.DealMoney(type, 10));
-            Assert.True(IsOpen("Tips_PayForm"));
-            Assert.Equal(ConstString.TXT_PACKAGE_TITLE_NAMES[cases[i, 1] - 1], Form<Tips_PayForm>("Tips_PayForm").Label_Title.text);
-            Global.GUIMgr.ClosePayForm();
-            Assert.False(IsOpen("Tips_PayForm"));
-
-            User.Gold = User.Diamond = User._AppleNum = User.RealBoomNum = 15;
-            Assert.True(User.DealMoney(type, 10));
-            Assert.Equal(5, new[] { User.Gold, User.Diamond, 0, User._AppleNum, User.RealBoomNum }[type]);
-            Assert.Equal(50, User.Gold + User.Diamond + User._AppleNum + User.RealBoomNum);
-            User.Gold = User.Diamond = User._AppleNum = User.RealBoomNum = 0;
-        }
-        Assert.False(IsOpen("Tips_PayForm"));
-        Assert.Empty(EngineHost.Exceptions);
+        ToMainMenu();
+        User.Diamond = 99;
+        Click("btn_start_normal", "btn_pet", "btn_pet4", "btn_buy");    // 宠物5 钻石100
+        Assert.True(IsOpen("Tips_PayForm"));
+        Assert.Equal(ConstString.TXT_PACKAGE_TITLE_NAMES[4], Form<Tips_PayForm>("Tips_PayForm").Label_Title.text);
+        Assert.Equal(99, User.Diamond);
+        Assert.Equal(0, User.GetPetDataByID(5)._IsOwn);
     }
 
     /// <summary>

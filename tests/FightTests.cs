@@ -261,19 +261,24 @@ public class FightTests : GameTest
         EnterFirstLevel();
         RunUntil(() => Npcs<Monster>().Length > 0, 5);
         Monster monster = Npcs<Monster>()[0];
-        GameObject bullet = new GameObject("bullet");
-        bullet.tag = ConstString.TAG_TYPE_PlayerBullet;
-        BulletInfo info = bullet.AddComponent<BulletInfo>();
-        Collider2D collider = bullet.AddComponent<BoxCollider2D>();
-        info.BulletAtk = 4;
+        RunUntil(() => Global.LayerMgr.GetLayer(LayerType.CHARACTER_BULLET_LAYER).ObjectList.OfType<Bullet>().Any(), 1);
+        GameObject bullet = Global.LayerMgr.GetLayer(LayerType.CHARACTER_BULLET_LAYER).ObjectList.OfType<Bullet>().First().DisplayObject;
+        BulletInfo info = bullet.GetComponent<BulletInfo>();
+        Collider2D collider = bullet.GetComponent<Collider2D>();
+        Assert.True(info.Data != null && info.BulletAtk > 0);
+        int hp = monster.HP;
+        info.IsCritHit = false;
         monster.DisplayObject.SendMessage("OnTriggerEnter2D", collider);
-        Assert.Equal(26, monster.HP);
+        Assert.Equal(hp - info.BulletAtk, monster.HP);
         info.IsCritHit = true;
         monster.DisplayObject.SendMessage("OnTriggerEnter2D", collider);
-        Assert.Equal(18, monster.HP);
+        Assert.Equal(hp - 3 * info.BulletAtk, monster.HP);
 
         // 怪物子弹按 Atk/100 扣血，撞上小怪扣光（英雄1）
+        bullet = new GameObject("bullet");
         bullet.tag = ConstString.TAG_TYPE_MonsterBullet;
+        info = bullet.AddComponent<BulletInfo>();
+        collider = bullet.AddComponent<BoxCollider2D>();
         info.Data = Global.DataMgr.GetBulletDataByID(5001);
         Hero.DisplayObject.SendMessage("OnTriggerEnter2D", collider);
         Assert.Equal(Hero.MaxHP - 10, Hero.HP);

@@ -6,11 +6,16 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public abstract class GameTest
+public abstract class GameTest : IDisposable
 {
     protected GameTest()
     {
         EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        Billing.BillingSdk.PaidForTests = false;
+    }
+
+    public void Dispose()
+    {
         Billing.BillingSdk.PaidForTests = false;
     }
 

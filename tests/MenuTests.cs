@@ -54,11 +54,17 @@ public class MenuTests : GameTest
         Assert.Equal("已领取", Form<Tips_DailyRewardForm>("Tips_DailyRewardForm").Labels_DayList[0].text);
         Assert.Equal(5, User.Diamond);
         Assert.False(IsOpen("Tips_DailyRewardForm"));
-        Click("btn_setting");
+        AudioSource music = Main.Instance.GetComponents<AudioSource>()[0];
+        Assert.True(music.isPlaying && music.loop && !music.mute);
+        Click("btn_start_normal");
         EngineHost.Run(1);
-        Click("checkbox_BGM", "btn_plot", "btn_close", "btn_start_normal");
+        Click("btn_next", "btn_back", "btn_back", "btn_setting");
         EngineHost.Run(1);
-        Click("btn_next");
+        Click("checkbox_BGM", "btn_plot");
+        Assert.True(music.mute);
+        Assert.True(GameHost.Execute("slide slider_volume 0.3", System.Console.Out));
+        Assert.Equal(0.3f, music.volume);
+        Assert.False(GameHost.Execute("quit", System.Console.Out));
 
         Boot();
         Click("btn_start");
@@ -69,7 +75,12 @@ public class MenuTests : GameTest
         Click("btn_setting");
         Assert.Equal(0, Global.DataMgr.SettingData.IsOpenBGM);
         Assert.Equal(1, Global.DataMgr.SettingData.IsPlotClose);
+        Assert.Equal(0.3f, Global.DataMgr.SettingData.Volume);
         Assert.Contains("已关闭", GameHost.Show());
+        music = Main.Instance.GetComponents<AudioSource>()[0];
+        Assert.True(music.mute);
+        Click("checkbox_BGM");
+        Assert.False(music.mute);
         Click("btn_about");
         Assert.True(IsOpen("Tips_AboutForm"));
         Click("btn_close");
@@ -346,22 +357,5 @@ public class MenuTests : GameTest
         Assert.Equal("500", form.Label_MyScore.text);
         Assert.Equal(new[] { "Ann", "Bob" }, new[] { form.Labels_UserName[0].text, form.Labels_UserName[1].text });
         Assert.Equal("900", form.Labels_Score[0].text);
-    }
-
-    [Fact]
-    public void MusicPlaysFromTheStartScreenAndFollowsTheSettingsAtOnce()
-    {
-        ToMainMenu();
-        AudioSource music = Main.Instance.GetComponents<AudioSource>()[0];
-        Assert.True(music.isPlaying && music.loop && !music.mute);
-        Click("btn_setting");
-        EngineHost.Run(1);
-        Click("checkbox_BGM");
-        Assert.True(music.mute);
-        Global.GUIMgr.UIFormList["Tips_SettingForm"].DisplayObject.GetComponentInChildren<UISlider>().value = 0.4f;
-        EngineHost.Frame();
-        Assert.Equal(0.4f, music.volume);
-        Click("checkbox_BGM");
-        Assert.False(music.mute);
     }
 }

@@ -95,7 +95,8 @@ public static class GameHost
         switch (words[0])
         {
             case "quit":
-                return false;
+                EngineHost.QuitRequested = true;
+                break;
             case "show":
                 output.Write(Show());
                 break;
@@ -107,6 +108,17 @@ public static class GameHost
                 else if (!Click(words[1]))
                 {
                     output.WriteLine("error: no active button '" + words[1] + "' in an open form");
+                }
+                break;
+            case "slide":
+                float value;
+                if (words.Length != 3 || !float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out value) || value < 0 || value > 1)
+                {
+                    output.WriteLine("error: usage: slide <slider name> <value 0..1>");
+                }
+                else if (!Slide(words[1], value))
+                {
+                    output.WriteLine("error: no active slider '" + words[1] + "' in an open form");
                 }
                 break;
             case "key":
@@ -132,8 +144,12 @@ public static class GameHost
                 }
                 break;
             default:
-                output.WriteLine("error: unknown command '" + words[0] + "' (click, key, wait, show, quit)");
+                output.WriteLine("error: unknown command '" + words[0] + "' (click, slide, key, wait, show, quit)");
                 break;
+        }
+        if (EngineHost.QuitRequested)
+        {
+            EngineHost.DisableScene();
         }
         return !EngineHost.QuitRequested;
     }
@@ -194,6 +210,25 @@ public static class GameHost
             if (button != null)
             {
                 button.SendMessage("OnClick");
+                EngineHost.Run(ClickSeconds);
+                return true;
+            }
+        }
+        return false;
+    }
+
+    /// <summary>
+    /// Sets the value of the active slider of that name in the topmost open form that has one, as a drag does (its
+    /// onChange runs), then runs ClickSeconds.
+    /// </summary>
+    public static bool Slide(string sliderName, float value)
+    {
+        foreach (KeyValuePair<string, GameObject> form in OpenForms())
+        {
+            UISlider slider = form.Value.GetComponentsInChildren<UISlider>().FirstOrDefault(s => s.name == sliderName);
+            if (slider != null)
+            {
+                slider.value = value;
                 EngineHost.Run(ClickSeconds);
                 return true;
             }

@@ -1,5 +1,6 @@
 // Stand-in for the Unity player: boots the game and reads commands from standard input, one a line.
 using System;
+using UnityEngine;
 
 public static class Program
 {
@@ -10,5 +11,6 @@ public static class Program
         while ((line = Console.ReadLine()) != null && GameHost.Execute(line, Console.Out))
         {
         }
+        EngineHost.DisableScene();
     }
 }

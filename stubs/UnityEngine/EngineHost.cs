@@ -67,6 +67,15 @@ namespace UnityEngine
             QuitRequested = false;
         }
 
+        /// <summary>退出时像 Unity 的播放器一样停用场景里的物体, 脚本收到 OnDisable</summary>
+        public static void DisableScene()
+        {
+            foreach (GameObject go in s_Objects.ToArray())
+            {
+                if (!go.m_Destroyed && go.transform.m_Parent == null) go.SetActive(false);
+            }
+        }
+
         public static void Run(float seconds)
         {
             int frames = (int)Math.Round(seconds / Step);
