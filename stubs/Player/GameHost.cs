@@ -200,21 +200,34 @@ public static class GameHost
     }
 
     /// <summary>
+    /// The active component of that type and name in the topmost open form that has one, or null.
+    /// </summary>
+    static T FindInOpenForms<T>(string name) where T : Component
+    {
+        foreach (KeyValuePair<string, GameObject> form in OpenForms())
+        {
+            T found = form.Value.GetComponentsInChildren<T>().FirstOrDefault(c => c.name == name);
+            if (found != null)
+            {
+                return found;
+            }
+        }
+        return null;
+    }
+
+    /// <summary>
     /// Taps the active button of that name in the topmost open form that has one, then runs ClickSeconds.
     /// </summary>
     public static bool Click(string buttonName)
     {
-        foreach (KeyValuePair<string, GameObject> form in OpenForms())
+        UIButton button = FindInOpenForms<UIButton>(buttonName);
+        if (button == null)
         {
-            UIButton button = form.Value.GetComponentsInChildren<UIButton>().FirstOrDefault(b => b.name == buttonName);
-            if (button != null)
-            {
-                button.SendMessage("OnClick");
-                EngineHost.Run(ClickSeconds);
-                return true;
-            }
+            return false;
         }
-        return false;
+        button.SendMessage("OnClick");
+        EngineHost.Run(ClickSeconds);
+        return true;
     }
 
     /// <summary>
@@ -223,16 +236,13 @@ public static class GameHost
     /// </summary>
     public static bool Slide(string sliderName, float value)
     {
-        foreach (KeyValuePair<string, GameObject> form in OpenForms())
+        UISlider slider = FindInOpenForms<UISlider>(sliderName);
+        if (slider == null)
         {
-            UISlider slider = form.Value.GetComponentsInChildren<UISlider>().FirstOrDefault(s => s.name == sliderName);
-            if (slider != null)
-            {
-                slider.value = value;
-                EngineHost.Run(ClickSeconds);
-                return true;
-            }
+            return false;
         }
-        return false;
+        slider.value = value;
+        EngineHost.Run(ClickSeconds);
+        return true;
     }
 }
