@@ -88,7 +88,6 @@ public class Equipment
             if (Global.DataMgr.UserData.CheckHeroEquipLvMaxNum(_BelongHeroID) >= 5)
             {
                 Global.AchieveMgr.AddAchievement(AchievementType.AllEquipMaxLvHeroNum, 1, true);
-                return;
             }
         }
 

@@ -306,7 +306,7 @@ public class SelectSceneLvForm : MonoBehaviour
 
     void UpdateBossPic(ushort picId)
     {
-        if (go_BossModel && go_BossModel.name.Contains(picId.ToString()))
+        if (go_BossModel && go_BossModel.name == string.Format("N{0:D4}(Clone)", picId))
         {
             go_BossModel.gameObject.SetActive(true);
         }

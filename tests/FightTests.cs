@@ -62,6 +62,17 @@ public class FightTests : GameTest
         return Npcs<Boss>()[0];
     }
 
+    /// <summary>
+    /// 主角特殊子弹 (按子弹ID起效) 打中怪物
+    /// </summary>
+    static void HitWithSpecialBullet(Monster monster, ushort bulletId)
+    {
+        GameObject bullet = new GameObject("bullet");
+        bullet.tag = ConstString.TAG_TYPE_PlayerBullet;
+        bullet.AddComponent<BulletInfo>().Data = new RBulletData { _ID = bulletId };
+        monster.DisplayObject.SendMessage("OnTriggerEnter2D", bullet.AddComponent<BoxCollider2D>());
+    }
+
     static string Shown(string form)
     {
         return string.Join("|", Global.GUIMgr.UIFormList[form].DisplayObject.GetComponentsInChildren<UILabel>().Select(l => l.text));
@@ -155,7 +166,9 @@ public class FightTests : GameTest
         Assert.Equal(0, User.BoomNum);
         Click("Btn_Boom");
         Assert.False(IsOpen("Tips_PayForm"));
-        RunUntil(() => !Form<FightForm>("FightForm").Sprite_BoomCover.gameObject.activeSelf, ConstPreference.DRAGONBOOM_CD * 4);
+        UISprite cover = Form<FightForm>("FightForm").Sprite_BoomCover;
+        RunUntil(() => cover.fillAmount == 1f, ConstPreference.DRAGONBOOM_CD * 4);
+        Assert.True(cover.gameObject.activeSelf);   // 冷却完了, 没有炸弹: 仍盖着
         Click("Btn_Boom");
         Assert.True(IsOpen("Tips_PayForm"));
     }
@@ -172,6 +185,9 @@ public class FightTests : GameTest
         EngineHost.Run(2);
         Assert.Equal(pos, Npcs<Monster>()[0].DisplayObject.transform.position);
         Assert.Equal(time, Time.time);
+        Global.EffectMgr.AddItemEffectByID(1002);     // 道具加的分不是10的倍数
+        EngineHost.Run(1);
+        Assert.Equal(User.CurScore.ToString(), Form<FightForm>("FightForm").Label_Score.text);
 
         Click("btn_goon");
         Assert.True(IsOpen("Tips_PauseForm"));
@@ -274,6 +290,13 @@ public class FightTests : GameTest
         monster.DisplayObject.SendMessage("OnTriggerEnter2D", collider);
         Assert.Equal(hp - 3 * info.BulletAtk, monster.HP);
 
+        // 烈火战斧 (2002): 火线外的小怪每秒烧掉最大血量的 25%, 30 血的也烧得动
+        Func<Monster, bool> aside = m => m.IsLive && Math.Abs(m.DisplayObject.transform.position.x) > 100;
+        RunUntil(() => Npcs<Monster>().Any(aside), 5);
+        Monster burning = Npcs<Monster>().First(aside);
+        HitWithSpecialBullet(burning, 2002);
+        RunUntil(() => burning.HP <= burning.MaxHP - 5, 5);
+
         // 怪物子弹按 Atk/100 扣血，撞上小怪扣光（英雄1）
         bullet = new GameObject("bullet");
         bullet.tag = ConstString.TAG_TYPE_MonsterBullet;
@@ -291,7 +314,16 @@ public class FightTests : GameTest
     public void TheBossDropsItsGroupItsBarFollowsItsHPAndAQuickUnhurtWinGetsThreeStars()
     {
         EnterFirstLevel();
+        RunUntil(() => Npcs<Monster>().Length > 0, 5);
+        Monster small = Npcs<Monster>()[0];
         Boss boss = WaitForBoss();
+
+        // 雷霆之缚 (2003): 定住, 定身时间 (2 秒) 一到动画恢复
+        HitWithSpecialBullet(boss, 2003);
+        Animator animator = boss.DisplayObject.GetComponentInChildren<Animator>();
+        Assert.False(animator.enabled);
+        RunUntil(() => animator.enabled, ConstPreference.MONSTER_BUF_TIMES[3] + 0.5f);
+
         IEnumerator drop = boss.CreateDrapItem();
         while (drop.MoveNext())
         {
@@ -318,6 +350,17 @@ public class FightTests : GameTest
         boss.HP = 0;
         Assert.False(form.Slider_BossHP.gameObject.activeSelf);
         Assert.Equal("ui_perfect", form.EffectListParent.FindChild("E9005(Clone)").FindChild("word1").GetComponent<UISprite>().spriteName);
+
+        // 小怪掉落组1 (50%, 10%, 5%) 每次只掷一次骰子: 血瓶那一项约占一成
+        int potions = layer.ObjectList.OfType<Item>().Count(item => item.ID == 1002);
+        for (int i = 0; i < 300; i++)
+        {
+            drop = small.CreateDrapItem();
+            while (drop.MoveNext())
+            {
+            }
+        }
+        Assert.InRange(layer.ObjectList.OfType<Item>().Count(item => item.ID == 1002) - potions, 16, 45);
         RunUntil(() => IsOpen("FightResultForm"), 10);
         EngineHost.Run(4);
         Assert.Contains("|x3", Shown("FightResultForm"));

@@ -150,6 +150,19 @@ public class MenuTests : GameTest
         Assert.Equal(ConstPreference.Max_Equip_Lv, sword._Level);
         Assert.Contains("满级", GameHost.Show());
         Assert.Contains("达成成就：满级装备1", Tip);
+
+        // 第五件装备升到满级时也拿到满级加成
+        for (int i = 0; i < ConstPreference.Max_Equip_Lv; i++)
+        {
+            Click("btn_strengh1", "btn_strengh2", "btn_strengh3", "btn_strengh4");
+        }
+        Assert.Equal(Global.DataMgr.GetEquipLvUpData(1, 5, ConstPreference.Max_Equip_Lv)._AdditionHP, User.GetEquipListByHeroID(1)[4]._CurHpAddition);
+
+        // 关闭后列表留在自己的高度
+        Transform list = Global.GUIMgr.UIFormList["Tips_StrenghForm"].DisplayObject.transform.FindChild("go_itemList");
+        float y = list.localPosition.y;
+        Click("btn_close");
+        Assert.Equal(y, list.localPosition.y);
     }
 
     [Fact]
@@ -197,6 +210,10 @@ public class MenuTests : GameTest
         Assert.Equal(1, User._InUsePetID);
         Click("btn_outfight");
         Assert.Equal(-1, User._InUsePetID);
+
+        float y = form.go_petList.localPosition.y;
+        Click("btn_back");
+        Assert.Equal(y, form.go_petList.localPosition.y);
     }
 
     [Fact]
@@ -247,8 +264,11 @@ public class MenuTests : GameTest
         Billing.BillingSdk.PaidForTests = true;
         Click("btn_buy2");
         Assert.Equal(ConstPreference.ItemNumInPayForm[6, 0], User.RealBoomNum);
+        Transform itemList = Form<SelectItemForm>("ItemSelectForm").go_itemList;
+        float y = itemList.localPosition.y;
         Click("btn_next");
         Assert.True(IsOpen("FightForm"));
+        Assert.Equal(y, itemList.localPosition.y);
     }
 
     [Fact]
@@ -337,6 +357,23 @@ public class MenuTests : GameTest
         EngineHost.Run(1);
         Assert.False(IsOpen("Tips_MaskGuide"));
         Assert.Equal(3, User.CurNewbieGuideID);
+    }
+
+    [Fact]
+    public void MailShowsTheNoticesAndOpensTheClickedOneUntilItIsClickedAgain()
+    {
+        ToMainMenu();
+        Global.GUIMgr.OpenPanelView("Tips_MailForm");
+        EngineHost.Run(1);
+        Tips_MailForm form = Form<Tips_MailForm>("Tips_MailForm");
+        Assert.Equal("开服公告", form.Labels_Title[0].text);
+        Click("btn_mail0");
+        Assert.True(form.Go_Body[0].gameObject.activeSelf);
+        Click("btn_mail1");
+        Assert.True(form.Go_Body[1].gameObject.activeSelf);
+        Assert.False(form.Go_Body[0].gameObject.activeSelf);
+        Click("btn_mail1");
+        Assert.False(form.Go_Body[1].gameObject.activeSelf);
     }
 
     [Fact]

@@ -288,7 +288,7 @@ public class GUIManager
             lineNum = Mathf.CeilToInt(sourceStr.Length * 1.0f / departNum);
             for (int i = 1; i < lineNum; i++)
             {
-                sourceStr = sourceStr.Insert(departNum * i, "\n");
+                sourceStr = sourceStr.Insert(departNum * i + i - 1, "\n");
             }
         }
 

@@ -42,7 +42,7 @@ public class ItemEmitter : MonoBehaviour
     //按百分比概率掉落
     private bool IsDrap(int percent)
     {
-        int random = UnityEngine.Random.Range(1, 100);
+        int random = UnityEngine.Random.Range(1, 101);
         if (random <= percent)
             return true;
         return false;
@@ -51,13 +51,14 @@ public class ItemEmitter : MonoBehaviour
     private IEnumerator CreateDrapItem(ushort dropGroupID, Point target)
     {
         int curPercent = 0;
+        int random = UnityEngine.Random.Range(1, 101);
         ArrayList drapDataList = Global.DataMgr.GetDropListByGroupID(dropGroupID);
         if (drapDataList == null || drapDataList.Count == 0)
             yield break;
         foreach (RDropData data in drapDataList)
         {
             curPercent += data._Percent;
-            if (IsDrap(curPercent))
+            if (random <= curPercent)
             {
                 for (int i = 0; i < ConstPreference.Max_DropItem_Num; i++)
                 {

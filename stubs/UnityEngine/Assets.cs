@@ -66,7 +66,7 @@ namespace UnityEngine
     }
 
     /// <summary>只读本地文件: "jar:file://&lt;dataPath&gt;!/assets/&lt;f&gt;" 读 &lt;dataPath&gt;/StreamingAssets/&lt;f&gt;</summary>
-    public sealed class WWW
+    public sealed class WWW : IDisposable
     {
         public string error { get; private set; }
         public byte[] bytes { get; private set; }
@@ -77,5 +77,7 @@ namespace UnityEngine
             if (File.Exists(file)) bytes = File.ReadAllBytes(file);
             else error = "file not found: " + file;
         }
+
+        public void Dispose() { bytes = null; }
     }
 }

@@ -25,6 +25,18 @@ namespace UnityEngine
         public string sortingLayerName { get; set; } = "Default";
         public int sortingOrder { get; set; }
         public Material sharedMaterial { get; set; }
+        Material m_Instance;
+
+        /// <summary>本渲染器自己的材质: 共享材质不是它自己的副本时, 先复制一份换上</summary>
+        public Material material
+        {
+            get
+            {
+                if (sharedMaterial != null && sharedMaterial != m_Instance)
+                    sharedMaterial = m_Instance = new Material { name = sharedMaterial.name + " (Instance)", mainTextureOffset = sharedMaterial.mainTextureOffset };
+                return sharedMaterial;
+            }
+        }
     }
 
     public class SpriteRenderer : Renderer

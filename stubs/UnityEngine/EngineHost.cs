@@ -261,6 +261,14 @@ namespace UnityEngine
             }
         }
 
+        internal static void StopCoroutine(MonoBehaviour mb, IEnumerator routine)
+        {
+            foreach (Coroutine c in s_Coroutines)
+            {
+                if (c.m_Owner == mb && c.m_Routine == routine) c.m_Done = true;
+            }
+        }
+
         /// <summary>重叠的启用 BoxCollider2D (至少一个 isTrigger) 之间发 OnTriggerEnter2D/Stay2D/Exit2D</summary>
         static void Triggers()
         {

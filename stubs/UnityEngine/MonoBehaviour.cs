@@ -70,6 +70,8 @@ namespace UnityEngine
 
         /// <summary>停止本脚本上以该名字启动的协程</summary>
         public void StopCoroutine(string methodName) { EngineHost.StopCoroutines(null, this, methodName); }
+        /// <summary>停止本脚本上运行这个迭代器的协程</summary>
+        public void StopCoroutine(IEnumerator routine) { EngineHost.StopCoroutine(this, routine); }
         public void StopAllCoroutines() { EngineHost.StopCoroutines(null, this, null); }
     }
 

@@ -4,6 +4,7 @@ using System.IO;
 using System.Collections;
 using System.Collections.Generic;
 using System.Text;
+using System.Security.Cryptography;
 using ComponentAce.Compression.Libs.zlib;
 
 public class DataManager
@@ -170,7 +171,9 @@ public class DataManager
     {
         PlayerPrefs.SetInt("UserId", userId);
         PlayerPrefs.SetString("UserName", userName);
-        PlayerPrefs.SetString("Password", pwd);
+        // 只保存密码的加盐散列 (盐:散列), 不保存明文
+        byte[] salt = RandomNumberGenerator.GetBytes(16);
+        PlayerPrefs.SetString("Password", Convert.ToBase64String(salt) + ":" + Convert.ToBase64String(Rfc2898DeriveBytes.Pbkdf2(pwd, salt, 10000, HashAlgorithmName.SHA256, 32)));
     }
 
     public RSettingData LoadPlayerPrefs()
@@ -212,6 +215,7 @@ public class DataManager
         }
         if (www.bytes == null)
         {
+            www.Dispose();
             yield break;
         }
         switch (name)
@@ -265,6 +269,7 @@ public class DataManager
                 LoadAchieveData(www.bytes);
                 break;
         }
+        www.Dispose();
     }
 
     void RevData(string name, AssetBundle bundle)
@@ -352,6 +357,7 @@ public class DataManager
         }
         catch (Exception e)
         {
+            Debug.Log("Exception:" + e.ToString());
             return;
         }
         finally
@@ -389,6 +395,7 @@ public class DataManager
         }
         catch (Exception e)
         {
+            Debug.Log("Exception:" + e.ToString());
             return;
         }
         finally
@@ -441,6 +448,7 @@ public class DataManager
         }
         catch (Exception e)
         {		
+            Debug.Log("Exception:" + e.ToString());
             return;
         }
         finally
@@ -506,6 +514,7 @@ public class DataManager
         }
         catch (Exception e)
         {
+            Debug.Log("Exception:" + e.ToString());
             return;
         }
         finally
@@ -549,6 +558,7 @@ public class DataManager
         }
         catch (Exception e)
         {
+            Debug.Log("Exception:" + e.ToString());
             return;
         }
         finally
@@ -599,6 +609,7 @@ public class DataManager
         }
         catch (Exception e)
         {
+            Debug.Log("Exception:" + e.ToString());
             return;
         }
         finally
@@ -638,6 +649,7 @@ public class DataManager
         }
         catch (Exception e)
         {
+            Debug.Log("Exception:" + e.ToString());
             return;
         }
         finally
@@ -679,6 +691,7 @@ public class DataManager
         }
         catch (Exception e)
         {
+            Debug.Log("Exception:" + e.ToString());
             return;
         }
         finally
@@ -724,6 +737,7 @@ public class DataManager
         }
         catch (Exception e)
         {
+            Debug.Log("Exception:" + e.ToString());
             return;
         }
         finally
@@ -764,6 +778,7 @@ public class DataManager
         }
         catch (Exception e)
         {
+            Debug.Log("Exception:" + e.ToString());
             return;
         }
         finally
@@ -802,6 +817,7 @@ public class DataManager
         }
         catch (Exception e)
         {
+            Debug.Log("Exception:" + e.ToString());
             return;
         }
         finally
@@ -841,6 +857,7 @@ public class DataManager
         }
         catch (Exception e)
         {
+            Debug.Log("Exception:" + e.ToString());
             return;
         }
         finally
@@ -895,6 +912,7 @@ public class DataManager
         }
         catch (Exception e)
         {		
+            Debug.Log("Exception:" + e.ToString());
             return;
         }
         finally
@@ -947,6 +965,7 @@ public class DataManager
         }
         catch (Exception e)
         {		
+            Debug.Log("Exception:" + e.ToString());
             return;
         }
         finally
@@ -990,6 +1009,7 @@ public class DataManager
         }
         catch (Exception e)
         {
+            Debug.Log("Exception:" + e.ToString());
             return;
         }
         finally
@@ -1029,6 +1049,7 @@ public class DataManager
         }
         catch (Exception e)
         {
+            Debug.Log("Exception:" + e.ToString());
             return;
         }
         finally

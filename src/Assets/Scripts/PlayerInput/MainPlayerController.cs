@@ -137,11 +137,11 @@ public class MainPlayerController : MonoBehaviour
             touchdeltaPos = obj.deltaPosition;
             if (touchdeltaPos.x > 0f)
             {
-                ChangeSpeed(1, m_Speed, 0);
+                ChangeSpeed(1, m_Speed, Global.MainPlayerMgr.CurHeroSpeed.y);
             }
             else if (touchdeltaPos.x < 0f)
             {
-                ChangeSpeed(1, -m_Speed, 0);
+                ChangeSpeed(1, -m_Speed, Global.MainPlayerMgr.CurHeroSpeed.y);
             }
             else
             {
@@ -149,11 +149,11 @@ public class MainPlayerController : MonoBehaviour
             }
             if (touchdeltaPos.y > 0f)
             {
-                ChangeSpeed(1, 0, m_Speed);
+                ChangeSpeed(1, Global.MainPlayerMgr.CurHeroSpeed.x, m_Speed);
             }
             else if (touchdeltaPos.y < 0f)
             {
-                ChangeSpeed(1, 0, -m_Speed);
+                ChangeSpeed(1, Global.MainPlayerMgr.CurHeroSpeed.x, -m_Speed);
             }
             else
             {

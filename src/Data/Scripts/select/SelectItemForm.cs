@@ -142,7 +142,7 @@ public class SelectItemForm : MonoBehaviour
 		go_diamond.localPosition = new Vector3(500f, go_diamond.localPosition.y, 0);
 
 		go_title.localPosition = new Vector3(800f, go_title.localPosition.y, 0);
-		go_itemList.localPosition = new Vector3(800f, go_title.localPosition.y, 0);
+		go_itemList.localPosition = new Vector3(800f, go_itemList.localPosition.y, 0);
 		for (int i = 0; i < grid_Trans.childCount; i++)
 		{
 			ItemChildren[i].localPosition = new Vector3(800f, ItemChildren[i].localPosition.y, 0);

@@ -72,7 +72,7 @@ public class SelectPetForm : MonoBehaviour
         btn_back.transform.localPosition = new Vector3(-400f, btn_back.transform.localPosition.y, 0);
 
         go_petInfo.transform.localPosition = new Vector3(800f, go_petInfo.transform.localPosition.y, 0);
-        go_petList.transform.localPosition = new Vector3(800f, go_petInfo.transform.localPosition.y, 0);
+        go_petList.transform.localPosition = new Vector3(800f, go_petList.transform.localPosition.y, 0);
 
         go_gold.localPosition = new Vector3(-500f, go_gold.localPosition.y, 0);
         go_diamond.localPosition = new Vector3(500f, go_diamond.localPosition.y, 0);

@@ -33,7 +33,7 @@ public class Tips_LoadingForm : MonoBehaviour
 
     private void UpdateHero()
     {
-		string heroName = string.Format("ui_hero{0:D3}", Random.Range(1, ConstPreference.MAX_HERO_NUM));
+		string heroName = string.Format("ui_hero{0:D3}", Random.Range(1, ConstPreference.MAX_HERO_NUM + 1));
 		Sprite_hero.spriteName = heroName;
 		Sprite_hero.MakePixelPerfect();
 	}

@@ -131,9 +131,9 @@ public class Tips_MailForm : MonoBehaviour {
 	{
 		string name = UIButton.current.name;
 		int index = int.Parse(name.Substring(name.Length - 1, 1));
-		m_CurIndex = index;
 		Debug.Log( index + ":Click");
 		UpdateItemPosition(index+1);
+		m_CurIndex = index;
 	}
 
 	

@@ -26,6 +26,8 @@ public class Monster : Character
     protected float m_BurnTime;
     protected float m_lastThunderTime;
     protected float m_ThunderTime;
+    //持续伤害不足1点的部分, 攒够再扣
+    protected float m_DotDamage;
 
     protected GameObject m_CurBufObj;
     protected Animator m_Animator;
@@ -46,6 +48,8 @@ public class Monster : Character
     //碰撞停留计时;
     private float m_CurTriggerTime;
     private float m_StartTriggerTime;
+    //等待走下一个路径点的协程
+    private IEnumerator m_MoveNextPathRoutine;
 
     public Monster() { }
 
@@ -219,7 +223,7 @@ public class Monster : Character
 
     private bool IsDrap(int percent)
     {
-        int tPlayerLucky = UnityEngine.Random.Range(1, 100);
+        int tPlayerLucky = UnityEngine.Random.Range(1, 101);
         if (tPlayerLucky <= percent)
         {
             return true;
@@ -230,6 +234,7 @@ public class Monster : Character
     public IEnumerator CreateDrapItem()
     {
         int curPercent = 0;
+        int tPlayerLucky = UnityEngine.Random.Range(1, 101);
         ArrayList drapDataList = Global.DataMgr.GetDropListByGroupID(m_DropGroupID);
         if (drapDataList == null || drapDataList.Count == 0)
         {
@@ -238,7 +243,7 @@ public class Monster : Character
         foreach (RDropData data in drapDataList)
         {
             curPercent += data._Percent;
-            if (IsDrap(curPercent))
+            if (tPlayerLucky <= curPercent)
             {
                 for (int i = 0; i < ConstPreference.Max_DropItem_Num; i++)
                 {
@@ -389,6 +394,8 @@ public class Monster : Character
             case 2003://雷霆之缚
                 if (m_Animator != null) m_Animator.enabled = false;
                 m_ThunderTime = ConstPreference.MONSTER_BUF_TIMES[3];
+                m_CharacterState = MonsterState.Thunder;
+                m_lastThunderTime = Time.time;
                 tCutFacter = 0.5f;
                 tSpecialBossFacter = 0.1f;
                 break;
@@ -521,7 +528,7 @@ public class Monster : Character
         {
             Movable = false;
             EmitterSwitch(true);
-            Main.Instance.StartCoroutine(MoveNextPathPoint());
+            Main.Instance.StartCoroutine(m_MoveNextPathRoutine = MoveNextPathPoint());
             m_IsPathMoveComplete = false;
         }
     }
@@ -555,7 +562,7 @@ public class Monster : Character
     {
         if (m_CharacterState == MonsterState.Frozen) return;
         Movable = true;
-        Main.Instance.StopCoroutine("MoveNextPathPoint");
+        if (m_MoveNextPathRoutine != null) Main.Instance.StopCoroutine(m_MoveNextPathRoutine);
         if (m_PathList == null || m_PathList.Count == 0)
         {
             return;
@@ -697,7 +704,9 @@ public class Monster : Character
                 float bossUpdateFacter = 0.07f;
                 float normalUpdateFacter = 0.25f;
                 float updateFacter = m_Type == SpriteType.Boss ? bossUpdateFacter : normalUpdateFacter;
-                HP -= Mathf.FloorToInt(m_MaxHP * updateFacter * Time.deltaTime);
+                m_DotDamage += m_MaxHP * updateFacter * Time.deltaTime;
+                HP -= Mathf.FloorToInt(m_DotDamage);
+                m_DotDamage -= Mathf.FloorToInt(m_DotDamage);
                 m_TimeNow = Time.time;
                 if (m_TimeNow - m_lastBurnTime > m_BurnTime)
                 {
@@ -709,7 +718,9 @@ public class Monster : Character
                 EmitterSwitch(false);
                 float tbossFacter = 0.1F;
                 float tFacter = m_Type == SpriteType.Boss ? tbossFacter : 1;
-                HP -= Mathf.FloorToInt(m_MaxHP * tFacter * Time.deltaTime);
+                m_DotDamage += m_MaxHP * tFacter * Time.deltaTime;
+                HP -= Mathf.FloorToInt(m_DotDamage);
+                m_DotDamage -= Mathf.FloorToInt(m_DotDamage);
                 m_TimeNow = Time.time;
                 if (m_TimeNow - m_lastThunderTime > m_ThunderTime)
                 {

@@ -139,7 +139,7 @@ public class LayerManager
     /// <returns></returns>
     public Layer GetLayer(int index)
     {
-        if (index > 0 && index < m_LayerList.Count)
+        if (index >= 0 && index < m_LayerList.Count)
         {
             return (Layer)m_LayerList[index];
         }

@@ -13,6 +13,6 @@ public class ScrollMaterial : MonoBehaviour
         m_Offset += scrollSpeed * Time.deltaTime;
         Renderer render = GetComponent<Renderer>();
         if (render != null && render.sharedMaterial != null)
-            render.sharedMaterial.mainTextureOffset = m_Offset;
+            render.material.mainTextureOffset = m_Offset;
     }
 }

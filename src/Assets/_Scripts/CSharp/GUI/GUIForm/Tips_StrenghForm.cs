@@ -85,7 +85,7 @@ public class Tips_StrenghForm : MonoBehaviour
     private void OnDisable()
     {
         this.go_panel.localPosition = new Vector3(800f, this.go_panel.localPosition.y, 0f);
-        this.go_scrollView.localPosition = new Vector3(800f, this.go_panel.localPosition.y, 0f);
+        this.go_scrollView.localPosition = new Vector3(800f, this.go_scrollView.localPosition.y, 0f);
         for (int i = 0; i < this.grid_Trans.childCount; i++)
         {
             this.ItemChildren[i].localPosition = new Vector3(800f, this.ItemChildren[i].localPosition.y, 0f);

@@ -48,6 +48,8 @@ public class FightForm : MonoBehaviour
     /// </summary>
     void OnEnable()
     {
+        m_lastScore = 0;
+        m_lastGold = 0;
         UpdateLabelScore(0);
         UpdateLabelGold(0);
 
@@ -161,6 +163,7 @@ public class FightForm : MonoBehaviour
                 yield return splitFrame;
             }
         }
+        UpdateLabelScore(curScore);
 
         m_lastScore = curScore;
         yield return null;
@@ -199,6 +202,7 @@ public class FightForm : MonoBehaviour
                 yield return splitFrame;
             }
         }
+        UpdateLabelGold(curGold);
 
         m_lastGold = curGold;
         yield return null;
@@ -465,7 +469,7 @@ public class FightForm : MonoBehaviour
         tempEffectObj.transform.localPosition = tempTargetPos;
 
         //添加延迟效果表现
-        iTween.MoveAdd(tempEffectObj, iTween.Hash("y", 100F, "time", 3F, "delay", 0.5f, "isloacl", true));
+        iTween.MoveAdd(tempEffectObj, iTween.Hash("y", 100F, "time", 3F, "delay", 0.5f, "islocal", true));
     }
 
     /// <summary>
@@ -653,7 +657,8 @@ public class FightForm : MonoBehaviour
             {
                 m_CurBoomCDPercent = 1f;
                 m_IsBoomCDing = false;
-                Sprite_BoomCover.gameObject.SetActive(false);
+                Sprite_BoomCover.gameObject.SetActive(m_CurShowBoomNum <= 0);
+                Sprite_BoomCover.fillAmount = 1f;
             }
         }
     }
