@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The fight jobs (issue 6), as the booted game joins them: menus -> fight -> win/lose -> result; then the rules.
+/// The fight jobs, as the booted game joins them: menus -> fight -> win/lose -> result; then the rules.
 /// </summary>
 public class FightTests : GameTest
 {

@@ -1,4 +1,4 @@
-// The menu jobs (issue 5) through the booted game's forms, then the rules they rest on.
+// The menu jobs through the booted game's forms, then the rules they rest on.
 using UnityEngine;
 using Xunit;
 
