@@ -16,8 +16,6 @@ public class AchievementData
     public string _Details;
     public int _State;
 
-    public AchievementData() { }
-
     public AchievementType Type
     {
         get

@@ -20,11 +20,6 @@ public class Tips_FightRewardForm : MonoBehaviour
     private UILabel[] Labels_count;
     private UISprite[] Sprites_ItemPic;
 
-    public Tips_FightRewardForm()
-    {
-
-    }
-
     void Awake()
     {
         m_Tran = transform;

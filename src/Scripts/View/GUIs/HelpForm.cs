@@ -5,11 +5,6 @@ public class Tips_HelpForm : MonoBehaviour
 
     private Transform m_Tran;
 
-    public Tips_HelpForm()
-    {
-
-    }
-
     void Awake()
     {
         m_Tran = transform;

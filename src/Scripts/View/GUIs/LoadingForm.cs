@@ -12,11 +12,6 @@ public class Tips_LoadingForm : MonoBehaviour
     private ArrayList m_ItemList;
 	private int m_curPageNum;
 
-    public Tips_LoadingForm()
-    {
-
-    }
-
     void Awake()
     {
         Main.Instance.OnFightInitFinished += OnClose;

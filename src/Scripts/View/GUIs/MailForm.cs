@@ -12,11 +12,6 @@ public class Tips_MailForm : MonoBehaviour {
 	private bool m_IsOpenContent = false;
 	private int m_CurIndex = -1;
 
-	public Tips_MailForm()
-	{
-		
-	}
-
 	// Use this for initialization
 	void Awake () {
 		m_Tran = transform;

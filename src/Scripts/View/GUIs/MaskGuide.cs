@@ -9,11 +9,6 @@ public class Tips_MaskGuide : MonoBehaviour {
 
 	private int m_curId = 1;
 
-	public Tips_MaskGuide()
-	{
-
-	}
-	
 	// Use this for initialization
 	void Awake () {
 		m_Tran = transform;

@@ -11,11 +11,6 @@ public class Tips_PauseForm : MonoBehaviour
 
     private int m_TimeCount = 2;
 
-    public Tips_PauseForm()
-    {
-
-    }
-
     void Awake()
     {
         m_Tran = transform;

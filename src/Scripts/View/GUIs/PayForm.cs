@@ -17,11 +17,6 @@ public class Tips_PayForm : MonoBehaviour
     private Transform m_Tran;
     private int m_FormState;
 
-    public Tips_PayForm()
-    {
-
-    }
-
     void Awake()
     {
         m_Tran = transform;

@@ -18,11 +18,6 @@ public class Tips_PlotDialogForm : MonoBehaviour
 
 	private int m_CurOrder = 1;
 
-    public Tips_PlotDialogForm()
-    {
-
-    }
-
 	// Use this for initialization
 	void Awake () 
 	{

@@ -11,10 +11,6 @@ public class _AchievementItem : MonoBehaviour
     public UISprite Sprite_RewardType;
     private AchievementData tempData;
 
-    public _AchievementItem()
-    {
-    }
-
     public void OnBtnGetRewardClick()
     {
         Global.AchieveMgr.UpdateAchievementState(this.tempData.Type, this.tempData._Index, 2);

@@ -12,10 +12,6 @@ public class Tips_RankForm : MonoBehaviour
 
     private Transform m_Tran;
 
-    public Tips_RankForm()
-    {
-    }
-
     private void Awake()
     {
         this.m_Tran = base.transform;

@@ -6,10 +6,6 @@ public class Tips_RegisterAndLoginForm : MonoBehaviour
     public UIInput Input_Pwd;
     private Transform m_Tran;
 
-    public Tips_RegisterAndLoginForm()
-    {
-    }
-
     private void Awake()
     {
         this.m_Tran = base.transform;

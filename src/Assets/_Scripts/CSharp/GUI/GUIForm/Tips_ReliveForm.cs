@@ -9,10 +9,6 @@ public class Tips_ReliveForm : MonoBehaviour
     private Transform m_bgTrans;
     private int m_TimeCount = 4;
     private UISprite ui_TimeCount;
-    public Tips_ReliveForm()
-    {
-    }
-
     private void Awake()
     {
         this.m_Tran = base.transform;

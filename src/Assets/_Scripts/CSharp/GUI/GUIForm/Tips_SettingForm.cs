@@ -12,10 +12,6 @@ public class Tips_SettingForm : MonoBehaviour
     private UIToggle Toggle_BGM;
     private UISlider Slider_Volume;
 
-    public Tips_SettingForm()
-    {
-    }
-
     private void Awake()
     {
         this.curSettingData = Global.DataMgr.SettingData;

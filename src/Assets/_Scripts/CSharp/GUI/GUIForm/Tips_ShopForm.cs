@@ -28,10 +28,6 @@ public class Tips_ShopForm : MonoBehaviour
     public Transform[] go_inners;
     private Transform m_Tran;
 
-    public Tips_ShopForm()
-    {
-    }
-
     private void Awake()
     {
         this.m_Tran = base.transform;

@@ -22,10 +22,6 @@ public class Tips_StrenghForm : MonoBehaviour
     private UISprite[] Sprite_MoenyPic;
     private ArrayList m_ItemList;
 
-    public Tips_StrenghForm()
-    {
-    }
-
     private void Awake()
     {
         this.m_Tran = base.transform;
