@@ -35,7 +35,7 @@ public class Equipment
     {
         _BelongHeroID = heroId;
         _EquidId = equipId;
-        _ID = (int)heroId * 10 + equipId;
+        _ID = heroId * 10 + equipId;
         _Name = ConstString.EQUIP_NAME_LIST[heroId - 1, equipId - 1];
     }
 

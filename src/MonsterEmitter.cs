@@ -42,7 +42,7 @@ public class MonsterEmitter : MonoBehaviour
 
     void OnEnable()
     {
-        Invoke("DestorySelf", (float)m_DestoryTime * 0.01f);
+        Invoke("DestorySelf", m_DestoryTime * 0.01f);
         if (m_Position == Vector2.zero)
         {
             m_Position = new Vector2(m_Trans.position.x, m_Trans.position.y);
@@ -59,11 +59,11 @@ public class MonsterEmitter : MonoBehaviour
 
         if (m_OutGroupIntervalTime != 0)
         {
-            InvokeRepeating("SendOutGroup", (float)m_InGroupDelayTime * 0.01f, (float)m_OutGroupIntervalTime * 0.01f);
+            InvokeRepeating("SendOutGroup", m_InGroupDelayTime * 0.01f, m_OutGroupIntervalTime * 0.01f);
         }
         else
         {
-            InvokeRepeating("SendOut", (float)m_InGroupDelayTime * 0.01f, (float)m_InGroupIntervalTime * 0.01f);
+            InvokeRepeating("SendOut", m_InGroupDelayTime * 0.01f, m_InGroupIntervalTime * 0.01f);
         }
     }
 

@@ -120,7 +120,7 @@ public class SPetData
         {
             return 0;
         }
-        return Mathf.CeilToInt((float)_ID * 0.5f + level * 0.5f);
+        return Mathf.CeilToInt(_ID * 0.5f + level * 0.5f);
     }
 
     public void UpdateData()

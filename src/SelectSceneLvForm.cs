@@ -85,8 +85,8 @@ public class SelectSceneLvForm : MonoBehaviour
             {
                 go_LinePointList[i-1] = new GameObject("LinePointParent"+i);
 
-                CreateLinePointPos(new Point((int)SceneDataList[i]._PosX, (int)SceneDataList[i]._PosY),
-                                    new Point((int)SceneDataList[i-1]._PosX, (int)SceneDataList[i-1]._PosY),
+                CreateLinePointPos(new Point(SceneDataList[i]._PosX, SceneDataList[i]._PosY),
+                                    new Point(SceneDataList[i-1]._PosX, SceneDataList[i-1]._PosY),
                                     go_LinePointList[i-1]);
                 go_LinePointList[i-1].transform.parent = go_LinePointParent;
             }

@@ -759,7 +759,7 @@ public class GUIManager
             return;
         }
 
-        if (Global.CharacterMgr.CurMode != (byte)GameMode.STANDARD_MODE)
+        if (Global.CharacterMgr.CurMode != GameMode.STANDARD_MODE)
         {
             return;
         }

@@ -273,7 +273,7 @@ public class Hero:Character
     {
         m_CurSkillState = CharacterSkillState.Advanced;
         Global.AchieveMgr.AddAchievement(AchievementType.SkillUsedTimes, 1);
-        Global.AudioMgr.PlayEOM((ushort)4);
+        Global.AudioMgr.PlayEOM(4);
         m_IsSkillCDing = true;
          switch (m_ID)
         {

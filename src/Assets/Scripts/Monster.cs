@@ -119,7 +119,7 @@ public class Monster : Character
         m_IsOpenShoot = true;
 
         if (m_CurData == null) return;
-        m_MaxHP = (int)m_CurData._HP;
+        m_MaxHP = m_CurData._HP;
         HP = m_MaxHP;
         m_DropGroupID = m_CurData._DropGroupID;
         m_stayTime = m_CurData._StayTime * 0.01f;
@@ -127,10 +127,10 @@ public class Monster : Character
         m_MoveBackY = m_CurData._TurnBackEnableY;
         m_IsMove2Target = m_CurData._TargetPlayer;
 
-        MoveSpeed = new Point((int)m_CurData._MonsterMoveSpeedX, (int)m_CurData._MonsterMoveSpeedY);
-        AcceSpeed = new Point((int)m_CurData._MonsterAcceSpeedX, (int)m_CurData._MonsterAcceSpeedY);
-        SetAreaSide(new Point((int)m_CurData._MonsterLTPosX, (int)m_CurData._MonsterLTPosY),
-            new Point((int)m_CurData._MonsterRDPosX, (int)m_CurData._MonsterRDPosY));
+        MoveSpeed = new Point(m_CurData._MonsterMoveSpeedX, m_CurData._MonsterMoveSpeedY);
+        AcceSpeed = new Point(m_CurData._MonsterAcceSpeedX, m_CurData._MonsterAcceSpeedY);
+        SetAreaSide(new Point(m_CurData._MonsterLTPosX, m_CurData._MonsterLTPosY),
+            new Point(m_CurData._MonsterRDPosX, m_CurData._MonsterRDPosY));
 
         m_CurKillData = new MonsterKillData();
         m_CurKillData.SS = m_CurData._SS * 0.01f;
@@ -343,7 +343,7 @@ public class Monster : Character
             int dmg = 0;
             if (bInfo.Data != null)
             {
-                dmg = (int)((bInfo.IsCritHit ? 2 : 1) * (int)bInfo.BulletAtk * percentFacter);
+                dmg = (int)((bInfo.IsCritHit ? 2 : 1) * bInfo.BulletAtk * percentFacter);
                 SpecialBulletEffect(bInfo.Data._ID, dmg);
             }
             else

@@ -74,7 +74,7 @@ public class Bullet : FlyingObject
         {
             curSprite.sprite = Global.DataMgr.GetBulletSpriteByID(m_CurData._PicID);
             curSprite.sortingLayerName = m_BelongLayer.ToString();
-            curSprite.sortingOrder = (int)m_CurData._PicID;
+            curSprite.sortingOrder = m_CurData._PicID;
         }
 
         //init displayobject bg
@@ -104,7 +104,7 @@ public class Bullet : FlyingObject
         }
 
         //init displayObject box2d
-        BoxCollider2D boxComponent = m_DisplayObject.GetComponent<BoxCollider2D>() as BoxCollider2D;
+        BoxCollider2D boxComponent = m_DisplayObject.GetComponent<BoxCollider2D>();
         if (boxComponent != null)
         {
             boxComponent.size = new Vector2(m_CurData._ColliderX, m_CurData._ColliderY);
@@ -126,8 +126,8 @@ public class Bullet : FlyingObject
                 m_BulletInfo.IsCritHit = false;
             }
         }
-        m_MoveSpeed = new Point((int)m_CurData._BulletMoveSpeedX, (int)m_CurData._BulletMoveSpeedY);
-        m_AcceSpeed = new Point((int)m_CurData._BulletAcceSpeedX, (int)m_CurData._BulletAcceSpeedY);
+        m_MoveSpeed = new Point(m_CurData._BulletMoveSpeedX, m_CurData._BulletMoveSpeedY);
+        m_AcceSpeed = new Point(m_CurData._BulletAcceSpeedX, m_CurData._BulletAcceSpeedY);
         Size = m_CurData._BulletSize * 0.01f;
 
         m_IsAlwaysFollowing = m_CurData._IsAlwaysFollowing;

@@ -95,7 +95,7 @@ public class Character : SpriteObject
                 {
                     refLayer = Global.LayerMgr.GetLayer(m_BelongLayer);
                 }
-                return m_LocalPosZ = refLayer.Width * m_ScreenPos.y / (float)960;
+                return m_LocalPosZ = refLayer.Width * m_ScreenPos.y / 960f;
             }
 
             return m_LocalPosZ;
@@ -180,7 +180,7 @@ public class Character : SpriteObject
                 {
                     emitter.m_IsOpenChangeAcc = each._IsOpenChangeAcc;
                     emitter.m_ChangeAccIntervalTime = each._ChangeAccIntervalTime;
-                    emitter.m_TargetAccSpeed = new Point((int)each._TargetAccX, (int)each._TargetAccY);
+                    emitter.m_TargetAccSpeed = new Point(each._TargetAccX, each._TargetAccY);
                 }
                 emitter.m_AtkAddition = m_AtkAddition;
                 emitter.m_SpeedAddition = m_AtkSpeedAddition;
@@ -243,7 +243,7 @@ public class Character : SpriteObject
                 {
                     emitter.m_IsOpenChangeAcc = each._IsOpenChangeAcc;
                     emitter.m_ChangeAccIntervalTime = each._ChangeAccIntervalTime;
-                    emitter.m_TargetAccSpeed = new Point((int)each._TargetAccX, (int)each._TargetAccY);
+                    emitter.m_TargetAccSpeed = new Point(each._TargetAccX, each._TargetAccY);
                 }
 
                 emitter.m_AtkAddition = m_AtkAddition;

@@ -221,7 +221,7 @@ public class SelectHeroForm : MonoBehaviour
         {
 
             Label_level.text = string.Format("Lv.{0}", level + 1);
-            SPrite_Type.spriteName = ConstString.TAG_UI_MONEY[(int)levelData._MoneyType];
+            SPrite_Type.spriteName = ConstString.TAG_UI_MONEY[levelData._MoneyType];
             go_btnEffect.gameObject.SetActive(false);
 
             //升级已到最高等级时显示满级图标
@@ -251,7 +251,7 @@ public class SelectHeroForm : MonoBehaviour
             go_btnEffect.gameObject.SetActive(true);
             if (m_CurHeroData != null)
             {
-                SPrite_Type.spriteName = ConstString.TAG_UI_MONEY[(int)m_CurHeroData._PurchaseType];
+                SPrite_Type.spriteName = ConstString.TAG_UI_MONEY[m_CurHeroData._PurchaseType];
                 Label_cost.text = string.Format("{0}元", m_CurHeroData._Cost);
             }
 

@@ -23,7 +23,7 @@ public class _AchievementItem : MonoBehaviour
         this.Label_name.text = data._AchieveName;
         this.Label_details.text = data._Details;
         this.Label_rewardNum.text = data._RewardNum.ToString();
-        this.Sprite_RewardType.spriteName = ConstString.TAG_UI_MONEY[(int)data._RewardType];
+        this.Sprite_RewardType.spriteName = ConstString.TAG_UI_MONEY[data._RewardType];
         bool active = (data._State != 2) ? false : true;
         this.Go_alreadyGet.gameObject.SetActive(active);
         bool flag2 = (data._State != 1) ? false : true;

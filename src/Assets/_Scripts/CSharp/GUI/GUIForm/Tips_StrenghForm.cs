@@ -174,7 +174,7 @@ public class Tips_StrenghForm : MonoBehaviour
             this.Labels_name[i].text = equipListByHeroID[i]._Name + str;
             this.Labels_Introduction[i].text = equipListByHeroID[i].Introduction;
             this.Labels_Introduction[i].height = 0x1c;
-            this.Sprite_MoenyPic[i].spriteName = ConstString.TAG_UI_MONEY[(int)equipListByHeroID[i]._CurMoneyType];
+            this.Sprite_MoenyPic[i].spriteName = ConstString.TAG_UI_MONEY[equipListByHeroID[i]._CurMoneyType];
             this.Sprites_ItemPic[i].atlas = Global.GUIMgr.ItemAtlas;
             this.Sprites_ItemPic[i].spriteName = string.Format("{0}", (heroId * 10) + i + 1);
             this.Sprites_ItemPic[i].MakePixelPerfect();
