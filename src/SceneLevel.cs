@@ -116,7 +116,7 @@ public class SceneLevel
         _State = PlayerPrefs.GetInt(string.Format("SceneLv{0}{1}.State", _ModelLevel, _InnerLevel));
         LevelAssess = PlayerPrefs.GetInt(string.Format("SceneLv{0}{1}.LevelAssess", _ModelLevel, _InnerLevel));
         _HeroHurtTimes = PlayerPrefs.GetInt(string.Format("SceneLv{0}{1}.HeroHurtTimes", _ModelLevel, _InnerLevel), 99);
-        _IsBeforeLevelOpen = PlayerPrefs.GetInt(string.Format("SceneLv{0}{1}.IsBeforeLevelOpen", _ModelLevel, _InnerLevel), 0) == 1 ? true : false;
+        _IsBeforeLevelOpen = PlayerPrefs.GetInt(string.Format("SceneLv{0}{1}.IsBeforeLevelOpen", _ModelLevel, _InnerLevel), 0) == 1;
         //”1001”关卡需要默认开启
         if (_ID == 1001)
         {

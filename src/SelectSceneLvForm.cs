@@ -67,7 +67,7 @@ public class SelectSceneLvForm : MonoBehaviour
         {
             AwakeInit();
         }
-        Global.GUIMgr.UIAddLRInEffect(btn_back.gameObject, 10*17, 0.3f, 0.1f, true, null);
+        Global.GUIMgr.UIAddLRInEffect(btn_back.gameObject, 170, 0.3f, 0.1f, true, null);
 
         UpdateViewByMode(Global.CharacterMgr.CurMode);
     }
@@ -91,7 +91,7 @@ public class SelectSceneLvForm : MonoBehaviour
                 go_LinePointList[i-1].transform.parent = go_LinePointParent;
             }
         }
-        if (Global.CharacterMgr.CurMode == 0)
+        if (Global.CharacterMgr.CurMode == GameMode.STANDARD_MODE)
         {
             Global.GuideMgr.OpenGuide(GuideState.SeceneForm_BtnSelect, btn_Scene1.transform);
         }
@@ -165,7 +165,7 @@ public class SelectSceneLvForm : MonoBehaviour
             }
         }
 
-        int curSceneIndex = mode == 0 ? (Global.DataMgr.UserData.CurSceneLevelID - 1001) : (Global.DataMgr.UserData.CurHardSceneLevelID - 2001);
+        int curSceneIndex = mode == GameMode.STANDARD_MODE ? (Global.DataMgr.UserData.CurSceneLevelID - 1001) : (Global.DataMgr.UserData.CurHardSceneLevelID - 2001);
         UpdateTagPos(curSceneIndex);
         if (go_Dialog.gameObject.activeInHierarchy)
         {
@@ -177,7 +177,7 @@ public class SelectSceneLvForm : MonoBehaviour
     {
         Vector3 pos = Label_SceneNameList[Index].transform.parent.localPosition;
 
-        go_tagSelect.localPosition = new Vector3(pos.x, pos.y, pos.z);
+        go_tagSelect.localPosition = pos;
         UpdateBigBGPos(pos);
 
         Global.GUIMgr.AddTweenPostionCoverBefore(go_tagSelect.GetChild(0).gameObject, new Point(0, 30), new Point(0, 50), 1, 0.1f, UITweener.Style.PingPong);
@@ -221,7 +221,7 @@ public class SelectSceneLvForm : MonoBehaviour
 
     void UpdateViewChangesByMode(int curMode = 1)
     {
-        bool isNormal = (curMode == 0) ? true : false;
+        bool isNormal = curMode == GameMode.STANDARD_MODE;
 
         btn_normal.gameObject.SetActive(!isNormal);
         btn_hard.gameObject.SetActive(isNormal);
@@ -246,7 +246,6 @@ public class SelectSceneLvForm : MonoBehaviour
         {
             pos.y = -pos.y-50;
         }
-        GameObject go = Texture_BG.transform.parent.gameObject;
         Texture_BG.transform.parent.localPosition = pos;
     }
 
@@ -258,7 +257,7 @@ public class SelectSceneLvForm : MonoBehaviour
 
     public void OnBtnNormalClick()
     {
-        UpdateViewByMode(0);
+        UpdateViewByMode(GameMode.STANDARD_MODE);
     }
 
     public void OnBtnHardClick()
@@ -342,7 +341,7 @@ public class SelectSceneLvForm : MonoBehaviour
         int tempIndex = int.Parse(tempName.Substring(tempName.Length - 2));
         m_CurBtnIndex = tempIndex;
         Debug.Log(tempIndex);
-        if (Global.CharacterMgr.CurMode == 0)
+        if (Global.CharacterMgr.CurMode == GameMode.STANDARD_MODE)
         {
             Global.DataMgr.UserData.CurSceneLevelID = tempIndex + 1000;
         }
@@ -377,7 +376,7 @@ public class SelectSceneLvForm : MonoBehaviour
 
     public void OnBtnEnterClick()
     {
-        if (Global.CharacterMgr.CurMode == 0)
+        if (Global.CharacterMgr.CurMode == GameMode.STANDARD_MODE)
         {
             Debug.Log(m_CurBtnIndex + "_____________" + Global.DataMgr.UserData.CurNormalMaxSceneLevelID);
             if ((1000 + m_CurBtnIndex) > Global.DataMgr.UserData.CurNormalMaxSceneLevelID)

@@ -73,7 +73,7 @@ public class Tips_DailyRewardForm : MonoBehaviour
     void Recv_OnGetDailyReward(ActionResult result)
     {
         int code = int.Parse(result["resultStatus"]);
-        if (code != 0)
+        if (code != ConstPreference.ActionData_CorrectCode)
         {
             Debug.Log(result["resultStatus"]+":"+result["errorInfo"]);
             return;
@@ -99,7 +99,7 @@ public class Tips_DailyRewardForm : MonoBehaviour
         else if(data._DiamondNum > 0)
         {
             curRewardNum = data._DiamondNum;
-            Umeng.GA.Bonus("钻石", curRewardNum, 000f, Umeng.GA.BonusSource.Source2);
+            Umeng.GA.Bonus("钻石", curRewardNum, 0f, Umeng.GA.BonusSource.Source2);
             Global.DataMgr.UserData.Diamond += curRewardNum;
         }
         else if (data._AppleNum > 0)

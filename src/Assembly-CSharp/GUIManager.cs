@@ -727,13 +727,13 @@ public class GUIManager
         this.FightForm.UpdateBossHP(hpPercent);
     }
 
-    public void UpdateFightFormSkillPercent(float hpPercent) 
+    public void UpdateFightFormSkillPercent(float cdPercent) 
     {
         if (this.FightForm == null)
         {
             return;
         }
-        this.FightForm.UpdateBtnSkillCDPercent(hpPercent);
+        this.FightForm.UpdateBtnSkillCDPercent(cdPercent);
     }
     public void AddMonsterHPBar2Target(Monster monster)
     {

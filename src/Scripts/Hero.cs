@@ -329,7 +329,7 @@ public class Hero:Character
             case 5:
                 Global.EffectMgr.AddEffect(105,new Point(0,-480));
                 AddSpecialBulletEmitter(2052, SpriteType.PlayerBullet);
-                Global.CameraEffectMgr.StartShakeEffect(00f, 20f, 0.5f);
+                Global.CameraEffectMgr.StartShakeEffect(0f, 20f, 0.5f);
                 break;
         }
         Global.AudioMgr.PlayEOM((ushort)(200 + m_ID));

@@ -193,9 +193,6 @@ public class DataManager
         TextAsset ts = Resources.Load(path, typeof(TextAsset)) as TextAsset;
         if (ts == null)
         {
-            if (m_LoadingList.Count <= 0)
-            {
-            }
             m_LoadingList.Add(name);
         }
         else
@@ -497,17 +494,17 @@ public class DataManager
                 bd._MonsterRDPosY = br.ReadInt16();
                 bd._DropGroupID = br.ReadUInt16();
                 bd._StayTime = br.ReadInt32();
-                for (int gId = 0; gId < ConstPreference.Max_MonsterEmitter_Num; ++gId)
+                for (int groupIndex = 0; groupIndex < ConstPreference.Max_MonsterEmitter_Num; ++groupIndex)
                 {
-                    bd._GroupIDs[gId] = br.ReadUInt16();
+                    bd._GroupIDs[groupIndex] = br.ReadUInt16();
                 }
                 bd._SS = br.ReadInt32();
                 bd._S = br.ReadInt32();
                 bd._A = br.ReadInt32();
                 bd._B = br.ReadInt32();
-                for (int Mind = 0; Mind < ConstPreference.Max_MovePathPoint_Num; ++Mind)
+                for (int pathIndex = 0; pathIndex < ConstPreference.Max_MovePathPoint_Num; ++pathIndex)
                 {
-                    bd._MovePathIDs[Mind] = br.ReadUInt16();
+                    bd._MovePathIDs[pathIndex] = br.ReadUInt16();
                 }
                 MonsterDataList.Add(bd);
             }

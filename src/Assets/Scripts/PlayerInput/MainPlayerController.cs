@@ -107,9 +107,9 @@ public class MainPlayerController : MonoBehaviour
         Global.MainPlayerMgr.CurHero.updateSkillState();
         if (Input.touchCount > 0)
         {
-            Touch obj = Input.GetTouch(0);
-            m_CurPos = Camera.main.ScreenToWorldPoint(new Vector3(obj.position.x, obj.position.y, m_Trans.position.z));
-            switch (obj.phase)
+            Touch touch = Input.GetTouch(0);
+            m_CurPos = Camera.main.ScreenToWorldPoint(new Vector3(touch.position.x, touch.position.y, m_Trans.position.z));
+            switch (touch.phase)
             {
                 case TouchPhase.Began:
                     deltaPosition = m_CurPos - m_Trans.position;
@@ -134,7 +134,7 @@ public class MainPlayerController : MonoBehaviour
                 m_IsFirstTouch = true;
                 return;
             }
-            touchdeltaPos = obj.deltaPosition;
+            touchdeltaPos = touch.deltaPosition;
             if (touchdeltaPos.x > 0f)
             {
                 ChangeSpeed(1, m_Speed, Global.MainPlayerMgr.CurHeroSpeed.y);

@@ -172,14 +172,14 @@ public class SelectPetForm : MonoBehaviour
                 btn_buy.gameObject.SetActive(false);
                 btn_get.gameObject.SetActive(true);
                 btn_feed.gameObject.SetActive(false);
-                Label_pet_level.text = string.Format("未拥有");
+                Label_pet_level.text = "未拥有";
                 Label_pet_condition.gameObject.SetActive(false);
             }
             else
             {
                 Label_pet_condition.gameObject.SetActive(true);
                 Label_pet_condition.text = petdata._GetCondition;
-                Label_pet_level.text = string.Format("未拥有");
+                Label_pet_level.text = "未拥有";
                 btn_buy.gameObject.SetActive(true);
                 btn_get.gameObject.SetActive(false);
                 btn_feed.gameObject.SetActive(false);
@@ -342,12 +342,11 @@ public class SelectPetForm : MonoBehaviour
 
     public void OnBtnSelectFightClick()
     {
-        int curPetIndex = 1;
-        curPetIndex = m_CurIndex + 1;
+        int curPetId = m_CurIndex + 1;
 
-        if (Global.DataMgr.UserData.GetPetDataByID((ushort)curPetIndex)._IsOwn == 1)
+        if (Global.DataMgr.UserData.GetPetDataByID((ushort)curPetId)._IsOwn == 1)
         {
-            bool isSelect = Global.DataMgr.UserData._InUsePetID == -1 || curPetIndex == Global.DataMgr.UserData._InUsePetID;
+            bool isSelect = Global.DataMgr.UserData._InUsePetID == -1 || curPetId == Global.DataMgr.UserData._InUsePetID;
             UpdateTagInUsedPos(m_CurIndex, isSelect);
         }
 

@@ -182,7 +182,7 @@ public class Tips_FightRewardForm : MonoBehaviour
     private void Recv_OnGetFightReward(ActionResult result)
     {
         int returnResult = int.Parse(result["resultStatus"]);
-        if (returnResult != 0)
+        if (returnResult != ConstPreference.ActionData_CorrectCode)
         {
             Debug.Log(result["resultStatus"] + ":" + result["errorInfo"]);
         }

@@ -66,19 +66,19 @@ public class LayerManager
     private float LayerPositionZ(int tLayerIndex, bool isUILayer = false)
     {
         float depth = 0;
-        int LAYER_NUM = 1;
+        int layerNum = 1;
         if (isUILayer)
         {
             depth = m_UICameraDepth;
-            LAYER_NUM = LayerManager.DEFAULT_UILAYER_NUM;
+            layerNum = LayerManager.DEFAULT_UILAYER_NUM;
         }
         else
         {
             depth = m_CameraDepth;
-            LAYER_NUM = LayerManager.DEFAULT_LAYER_NUM;
+            layerNum = LayerManager.DEFAULT_LAYER_NUM;
         }
 
-        float position = (LAYER_NUM - 1 - tLayerIndex) * depth / LAYER_NUM + 1f;
+        float position = (layerNum - 1 - tLayerIndex) * depth / layerNum + 1f;
         return position;
     }
     private static ArrayList m_LayerList = new ArrayList();

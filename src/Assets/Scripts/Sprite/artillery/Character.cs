@@ -107,10 +107,10 @@ public class Character : SpriteObject
         base.InitObj();
 
         CheckOpenShootByScreen();
-        MainPlayerController componentTool = m_DisplayObject.GetComponent<MainPlayerController>();
-        if (componentTool != null)
+        MainPlayerController playerController = m_DisplayObject.GetComponent<MainPlayerController>();
+        if (playerController != null)
         {
-            componentTool.MoveComplete += new MainPlayerController.ItweenHandler(OnItweenComplete);
+            playerController.MoveComplete += new MainPlayerController.ItweenHandler(OnItweenComplete);
         }
     }
 

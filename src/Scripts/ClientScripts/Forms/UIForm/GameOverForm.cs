@@ -13,7 +13,7 @@ public class GameOverForm : MonoBehaviour
     public Transform go_right;
     public UIButton btn_home;
     private Transform m_Tran;
-    private int time;
+    private int m_EffectCount;
     private int m_NumRollingState;
     private float curScore;
     private float curGold;
@@ -37,10 +37,10 @@ public class GameOverForm : MonoBehaviour
         int x = Global.RandomRange(-10, 10) * 20;
         int y = Global.RandomRange(5, 10) * 40;
         Global.GUIMgr.AddEffect2UITop(3102, new Point(x, y));
-        if (time++ > 3)
+        if (m_EffectCount++ > 3)
         {
             CancelInvoke("OnStartEffect");
-            time = 0;
+            m_EffectCount = 0;
         }
     }
 

@@ -218,7 +218,7 @@ public class MainForm : MonoBehaviour
         //挑战模式退出变为经典模式
         if (Global.CharacterMgr.CurMode == 2)
         {
-            Global.CharacterMgr.CurMode = 0;
+            Global.CharacterMgr.CurMode = GameMode.STANDARD_MODE;
         }
         UIMoveOut();
     }

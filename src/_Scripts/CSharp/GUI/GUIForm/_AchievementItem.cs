@@ -24,10 +24,8 @@ public class _AchievementItem : MonoBehaviour
         this.Label_details.text = data._Details;
         this.Label_rewardNum.text = data._RewardNum.ToString();
         this.Sprite_RewardType.spriteName = ConstString.TAG_UI_MONEY[data._RewardType];
-        bool active = (data._State != 2) ? false : true;
-        this.Go_alreadyGet.gameObject.SetActive(active);
-        bool flag2 = (data._State != 1) ? false : true;
-        this.Btn_getReward.gameObject.SetActive(flag2);
+        this.Go_alreadyGet.gameObject.SetActive(data._State == 2);
+        this.Btn_getReward.gameObject.SetActive(data._State == 1);
         if (data._State != 0)
         {
             this.Label_rewardNum.transform.localPosition = new Vector3(190f, 30f, 0f);

@@ -24,7 +24,7 @@ public class Tips_RankForm : MonoBehaviour
 
     private void OnEnable()
     {
-        Global.GUIMgr.UIAddLRInEffect(this.m_Tran.gameObject, -800f, 0.3f, 0.1f, false, new EventDelegate(new EventDelegate.Callback(this.OnUIInFinished)));
+        Global.GUIMgr.UIAddLRInEffect(this.m_Tran.gameObject, -800f, 0.3f, 0.1f, false, new EventDelegate(this.OnUIInFinished));
         Global.DataMgr.UserData.Send_GetRankingList();
     }
 

@@ -13,11 +13,10 @@ public class Tips_ReliveForm : MonoBehaviour
     {
         this.m_Tran = base.transform;
         this.m_bgTrans = this.m_Tran.FindChild("bg");
-        Transform transform = null;
-        transform = this.m_Tran.FindChild("ui_TimeCount");
-        if (transform != null)
+        Transform timeCount = this.m_Tran.FindChild("ui_TimeCount");
+        if (timeCount != null)
         {
-            this.ui_TimeCount = transform.GetComponent<UISprite>();
+            this.ui_TimeCount = timeCount.GetComponent<UISprite>();
         }
     }
 
@@ -31,7 +30,7 @@ public class Tips_ReliveForm : MonoBehaviour
         {
             this.Btn_Relive.enabled = false;
         }
-        Global.GUIMgr.UIAddUDOutEffect(base.gameObject, 800f, 0.3f, 0.1f, new EventDelegate(new EventDelegate.Callback(this.OnCloseFinished)));
+        Global.GUIMgr.UIAddUDOutEffect(base.gameObject, 800f, 0.3f, 0.1f, new EventDelegate(this.OnCloseFinished));
     }
 
     public void OnCloseFinished()
@@ -85,8 +84,8 @@ public class Tips_ReliveForm : MonoBehaviour
             this.ui_TimeCount.transform.localScale = Vector3.one * 2f;
             TweenScale.Begin(this.ui_TimeCount.gameObject, 1f, Vector3.one);
             this.m_TimeCount--;
-            Global.AudioMgr.PlayEOM(9, true, false);
-            EventDelegate.Add(UITweener.current.onFinished, new EventDelegate(new EventDelegate.Callback(this.TimeCount)));
+            Global.AudioMgr.PlayEOM((ushort)EOMTable.Countdown, true, false);
+            EventDelegate.Add(UITweener.current.onFinished, new EventDelegate(this.TimeCount));
         }
 
     }

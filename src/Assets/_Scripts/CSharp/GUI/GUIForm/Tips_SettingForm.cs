@@ -17,42 +17,40 @@ public class Tips_SettingForm : MonoBehaviour
         this.curSettingData = Global.DataMgr.SettingData;
         this.m_Tran = base.transform;
         this.m_bgTrans = this.m_Tran.FindChild("bg");
-        Transform transform = null;
-        transform = this.m_Tran.FindChild("settingData");
-        if (transform != null)
+        Transform settingData = this.m_Tran.FindChild("settingData");
+        if (settingData != null)
         {
-            Transform transform2 = null;
-            transform2 = transform.FindChild("checkbox_BGM");
-            if (transform2 != null)
+            Transform child = settingData.FindChild("checkbox_BGM");
+            if (child != null)
             {
-                this.Toggle_BGM = transform2.GetComponent<UIToggle>();
+                this.Toggle_BGM = child.GetComponent<UIToggle>();
             }
-            transform2 = this.Toggle_BGM.transform.FindChild("Label_BGM");
-            if (transform2 != null)
+            child = this.Toggle_BGM.transform.FindChild("Label_BGM");
+            if (child != null)
             {
-                this.Label_BGM = transform2.GetComponent<UILabel>();
+                this.Label_BGM = child.GetComponent<UILabel>();
             }
-            transform2 = transform.FindChild("slider_volume");
-            if (transform2 != null)
+            child = settingData.FindChild("slider_volume");
+            if (child != null)
             {
-                this.Slider_Volume = transform2.GetComponent<UISlider>();
+                this.Slider_Volume = child.GetComponent<UISlider>();
             }
-            transform2 = transform.FindChild("Label_Plot");
-            if (transform2 != null)
+            child = settingData.FindChild("Label_Plot");
+            if (child != null)
             {
-                this.Label_Plot = transform2.GetComponent<UILabel>();
+                this.Label_Plot = child.GetComponent<UILabel>();
             }
-            transform2 = transform.FindChild("Label_Version");
-            if (transform2 != null)
+            child = settingData.FindChild("Label_Version");
+            if (child != null)
             {
-                this.Label_Version = transform2.GetComponent<UILabel>();
+                this.Label_Version = child.GetComponent<UILabel>();
             }
         }
     }
 
     public void OnBGMSwitchClick()
     {
-        curSettingData.IsOpenBGM = ((curSettingData.IsOpenBGM != 0) ? 0 : 1);
+        curSettingData.IsOpenBGM = ((curSettingData.IsOpenBGM == 0) ? 1 : 0);
         this.UpdateDataShow();
     }
 
@@ -74,7 +72,7 @@ public class Tips_SettingForm : MonoBehaviour
         {
             this.m_bgTrans.gameObject.SetActive(false);
         }
-        Global.GUIMgr.UIAddUDOutEffect(base.gameObject, 800f, 0.3f, 0.1f, new EventDelegate(new EventDelegate.Callback(this.OnCloseFinished)));
+        Global.GUIMgr.UIAddUDOutEffect(base.gameObject, 800f, 0.3f, 0.1f, new EventDelegate(this.OnCloseFinished));
     }
 
     private void OnCloseFinished()
@@ -99,7 +97,7 @@ public class Tips_SettingForm : MonoBehaviour
 
     public void OnPlotCloseClick()
     {
-        curSettingData.IsPlotClose = ((curSettingData.IsPlotClose != 0) ? 0 : 1);
+        curSettingData.IsPlotClose = ((curSettingData.IsPlotClose == 0) ? 1 : 0);
         this.UpdateDataShow();
     }
 
@@ -148,8 +146,7 @@ public class Tips_SettingForm : MonoBehaviour
     {
         if (UIProgressBar.current != null)
         {
-            float value = UIProgressBar.current.value;
-            this.curSettingData.Volume = value;
+            this.curSettingData.Volume = UIProgressBar.current.value;
         }
     }
 }

@@ -25,17 +25,16 @@ public class Tips_StrenghForm : MonoBehaviour
     private void Awake()
     {
         this.m_Tran = base.transform;
-        Transform transform = null;
-        transform = this.m_Tran.FindChild("go_panel");
-        if (transform != null)
+        Transform child = this.m_Tran.FindChild("go_panel");
+        if (child != null)
         {
-            this.go_panel = transform;
+            this.go_panel = child;
         }
-        transform = this.m_Tran.FindChild("go_itemList");
-        if (transform != null)
+        child = this.m_Tran.FindChild("go_itemList");
+        if (child != null)
         {
-            this.go_scrollView = transform;
-            this.m_ScrollView = transform.GetComponentInChildren<UIScrollView>();
+            this.go_scrollView = child;
+            this.m_ScrollView = child.GetComponentInChildren<UIScrollView>();
             this.grid = this.m_ScrollView.GetComponentInChildren<UIGrid>();
             this.grid_Trans = this.grid.transform;
             this.ItemChildren = new Transform[this.grid_Trans.childCount];
@@ -53,10 +52,10 @@ public class Tips_StrenghForm : MonoBehaviour
                     this.Labels_name[i] = this.ItemChildren[i].FindChild("Label_name").GetComponent<UILabel>();
                     this.Labels_Introduction[i] = this.ItemChildren[i].FindChild("Label_Introduction").GetComponent<UILabel>();
                     this.Sprites_ItemPic[i] = this.ItemChildren[i].FindChild("item_pic").GetComponent<UISprite>();
-                    Transform transform2 = this.ItemChildren[i].FindChild("btn_strengh" + i);
-                    this.Sprite_MoenyPic[i] = transform2.FindChild("money_pic").GetComponent<UISprite>();
-                    this.Labels_Cost[i] = transform2.FindChild("Label_cost").GetComponent<UILabel>();
-                    this.Labels_Btn[i] = transform2.FindChild("Label").GetComponent<UILabel>();
+                    Transform btnStrengh = this.ItemChildren[i].FindChild("btn_strengh" + i);
+                    this.Sprite_MoenyPic[i] = btnStrengh.FindChild("money_pic").GetComponent<UISprite>();
+                    this.Labels_Cost[i] = btnStrengh.FindChild("Label_cost").GetComponent<UILabel>();
+                    this.Labels_Btn[i] = btnStrengh.FindChild("Label").GetComponent<UILabel>();
                 }
                 this.ItemChildren[i].localPosition = new Vector3(800f, this.ItemChildren[i].localPosition.y, 0f);
             }
@@ -96,7 +95,7 @@ public class Tips_StrenghForm : MonoBehaviour
         {
             if (i == this.grid_Trans.childCount - 1)
             {
-                Global.GUIMgr.UIAddLRInEffect(this.ItemChildren[i].gameObject, -800f, 0.3f, 0.15f + 0.05f * i, false, new EventDelegate(new EventDelegate.Callback(this.OnUIFinished)));
+                Global.GUIMgr.UIAddLRInEffect(this.ItemChildren[i].gameObject, -800f, 0.3f, 0.15f + 0.05f * i, false, new EventDelegate(this.OnUIFinished));
             }
             else
             {
@@ -112,12 +111,12 @@ public class Tips_StrenghForm : MonoBehaviour
             return;
         }
         string name = this.centerControl.centeredObject.name;
-        int num = int.Parse(name.Substring(4, name.Length - 4));
-        if (num == 0 || num == 1)
+        int itemIndex = int.Parse(name.Substring(4, name.Length - 4));
+        if (itemIndex == 0 || itemIndex == 1)
         {
             this.centerControl.CenterOn(this.ItemChildren[2]);
         }
-        if (num == this.ItemChildren.Length - 1 || num == this.ItemChildren.Length - 2)
+        if (itemIndex == this.ItemChildren.Length - 1 || itemIndex == this.ItemChildren.Length - 2)
         {
             this.centerControl.CenterOn(this.ItemChildren[this.ItemChildren.Length - 3]);
         }
@@ -147,10 +146,10 @@ public class Tips_StrenghForm : MonoBehaviour
         List<Equipment> equipListByHeroID = Global.DataMgr.UserData.GetEquipListByHeroID(heroId);
         for (int i = 0; i < this.ItemChildren.Length; i++)
         {
-            UIButton component = this.ItemChildren[i].FindChild("btn_strengh" + i).GetComponent<UIButton>();
+            UIButton btnStrengh = this.ItemChildren[i].FindChild("btn_strengh" + i).GetComponent<UIButton>();
             if (equipListByHeroID[i]._Level >= ConstPreference.Max_Equip_Lv)
             {
-                component.isEnabled = false;
+                btnStrengh.isEnabled = false;
                 this.Labels_Cost[i].gameObject.SetActive(false);
                 this.Sprite_MoenyPic[i].gameObject.SetActive(false);
                 this.Labels_Cost[i].text = "Max";
@@ -159,21 +158,21 @@ public class Tips_StrenghForm : MonoBehaviour
             }
             else
             {
-                component.isEnabled = true;
+                btnStrengh.isEnabled = true;
                 this.Labels_Cost[i].gameObject.SetActive(true);
                 this.Sprite_MoenyPic[i].gameObject.SetActive(true);
                 this.Labels_Cost[i].text = equipListByHeroID[i]._CurCost.ToString();
                 this.Labels_Btn[i].text = "强化";
                 this.Labels_Btn[i].transform.localPosition = new Vector3(0f, 15f, 0f);
             }
-            string str = string.Empty;
+            string levelText = string.Empty;
             if (equipListByHeroID[i]._Level >= 0)
             {
-                str = string.Format("[00ff00] Lv{0}", equipListByHeroID[i]._Level + 1);
+                levelText = string.Format("[00ff00] Lv{0}", equipListByHeroID[i]._Level + 1);
             }
-            this.Labels_name[i].text = equipListByHeroID[i]._Name + str;
+            this.Labels_name[i].text = equipListByHeroID[i]._Name + levelText;
             this.Labels_Introduction[i].text = equipListByHeroID[i].Introduction;
-            this.Labels_Introduction[i].height = 0x1c;
+            this.Labels_Introduction[i].height = 28;
             this.Sprite_MoenyPic[i].spriteName = ConstString.TAG_UI_MONEY[equipListByHeroID[i]._CurMoneyType];
             this.Sprites_ItemPic[i].atlas = Global.GUIMgr.ItemAtlas;
             this.Sprites_ItemPic[i].spriteName = string.Format("{0}", (heroId * 10) + i + 1);

@@ -98,7 +98,7 @@ public class FightResultForm : MonoBehaviour
     /// <summary>
     /// 特效出现次数
     /// </summary>
-    private int time = 0;
+    private int m_EffectCount = 0;
 
     /// <summary>
     /// 显示星星index
@@ -122,10 +122,10 @@ public class FightResultForm : MonoBehaviour
 
         Global.GUIMgr.AddEffect2UITop(3102, new Point(offsetX, offsetY));
 
-        if (time++ > 3)
+        if (m_EffectCount++ > 3)
         {
             CancelInvoke("OnStartEffect");
-            time = 0;
+            m_EffectCount = 0;
         }
     }
 
