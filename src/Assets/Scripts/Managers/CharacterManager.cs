@@ -35,7 +35,7 @@ public class CharacterManager
         CurSceneMaxMonsterNum = 0;
         CurSceneReliveTime = ConstPreference.MAX_RELIVE_TIMES;
         RUserData user = Global.DataMgr.UserData;
-        LoopRound = (ushort)(CurMode == 2 ? 1 : (CurMode == 0 ? user.CurSceneLevelID : user.CurHardSceneLevelID));
+        LoopRound = (ushort)(CurMode == 2 ? 1 : (CurMode == GameMode.STANDARD_MODE ? user.CurSceneLevelID : user.CurHardSceneLevelID));
         StartRound();
         m_IsRunning = true;
     }

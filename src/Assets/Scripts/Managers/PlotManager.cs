@@ -39,7 +39,7 @@ public class PlotManager
         {
             return;
         }
-        m_PlotList = Global.DataMgr.GetPlotGroupBySceneId((ushort)Global.CharacterMgr.LoopRound, (ushort)groupId);
+        m_PlotList = Global.DataMgr.GetPlotGroupBySceneId(Global.CharacterMgr.LoopRound, (ushort)groupId);
         m_PlotList.Sort((a, b) => a._SpeakOrder.CompareTo(b._SpeakOrder));
         Global.CharacterMgr.IsPlotLock = true;
         Global.GUIMgr.OpenPanelView("Tips_PlotDialogForm");
